@@ -6,7 +6,6 @@ using RagdollGame.ScoreSystem;
 using RagdollGame.InputSystem;
 using RagdollGame.SoundSystem;
 using RagdollGame.AnimationSystem;
-using RagdollGame.CameraSystem;
 using RagdollGame.SettingsSystem;
 using RagdollGame.FatalitySystem;
 using RagdollGame.DamageSystem;

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Player
+{
+	public static partial class Scenes
+	{
+		private static void BuildMainMenuScene()
+		{
+			BuildCommon();
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace RagdollGame.Net
+{
+	public enum AssetType
+	{
+		ROOM_TYPE,
+		LIGHTMAP_TYPE
+	}
+}
