@@ -1,12 +1,85 @@
+// MainMenuScene: the menu controller with its lists and art, the loaders it drives, the services
+// and sound switches, the room and lightmap loaders for callers, and the menu camera.
+using RagdollGame.GameCenterSystem;
+using RagdollGame.LoaderSystem;
+using RagdollGame.SoundSystem;
+using RagdollGame.UISystem;
 using UnityEngine;
 
 namespace Player
 {
 	public static partial class Scenes
 	{
+		public static readonly string[] Rooms = { "Room 1", "Room 2", "Spaceship", "Ruined City" };
+		public static readonly string[] Weapons = { "Bat", "Hammer", "Crowbar", "Hatchet", "Blow Torch" };
+
+		// Art sizes by field name (first matching prefix, else 256 x 128). MainMenuController takes
+		// button heights from aspect ratios; these keep every screen's buttons on screen and apart.
+		private static readonly (string Prefix, int Width, int Height)[] MenuSizes =
+		{
+			("Start", 566, 174), ("Play", 566, 174), ("Leaderboards", 566, 144), ("Invite", 566, 144), ("Restore", 566, 144),
+			("Settings", 128, 128), ("Back", 128, 128), ("Saw", 512, 512), ("Logo", 450, 370), ("Blade", 640, 502),
+			("settingsBlade", 640, 300), ("switcherButton", 96, 96), ("switcher", 154, 96), ("VictimO", 600, 200),
+			("VictimNot", 600, 200), ("Arrow", 64, 128), ("selectRoomLabel", 512, 128), ("coin", 64, 64), ("BonusPrice", 200, 80)
+		};
+
+		private static Texture2D MenuTexture(string field)
+		{
+			foreach ((string prefix, int width, int height) in MenuSizes)
+				if (field.StartsWith(prefix))
+					return Texture(field, width, height);
+			return Texture(field);
+		}
+
 		private static void BuildMainMenuScene()
 		{
 			BuildCommon();
+			new GameObject("AndroidSystemButton").AddComponent<AndroidSystemButton>();
+
+			GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.transform.position = new Vector3(0, 1, -10);
+			camera.AddComponent<Camera>();
+
+			ModelLoaderController models = new GameObject("ModelLoader").AddComponent<ModelLoaderController>();
+			foreach ((string kind, var list) in new[] { ("Master", models.MasterModelList), ("Ragdoll", models.RagdollModelList), ("FatalityMaster", models.FatalityMasterModelList), ("FatalityRagdoll", models.FatalityRagdollModelList) })
+				foreach (string victim in Victims)
+					list.Add(new ModelLoaderController.ModelGroup { Body = Make(kind + " " + victim + " Body", models.transform, Vector3.zero), Head = Make(kind + " " + victim + " Head", models.transform, Vector3.zero) });
+			WeaponLoaderController weapons = new GameObject("WeaponLoader").AddComponent<WeaponLoaderController>();
+			foreach (string weapon in Weapons)
+				weapons.WeaponList.Add(Make(weapon, weapons.transform, Vector3.zero));
+
+			GameObject gameCenter = new GameObject("GameCenterController");
+			gameCenter.AddComponent<AudioSource>();
+			GameObject facebook = new GameObject("FacebookController");
+			facebook.AddComponent<AudioSource>();
+			GameObject music = new GameObject("MusicController");
+			music.AddComponent<AudioSource>().clip = new AudioClip { name = "MenuMusic" };
+			music.AddComponent<MusicController>();
+			GameObject sound = new GameObject("SoundController");
+			sound.AddComponent<AudioSource>();
+			sound.AddComponent<SoundController>();
+
+			GameObject rooms = new GameObject("RoomLoader");
+			rooms.AddComponent<RoomLoaderController>().MainMenuCamera = camera;
+			LightmapLoaderController lightmaps = rooms.AddComponent<LightmapLoaderController>();
+			for (int room = 0; room < Rooms.Length; room++)
+			{
+				LightmapLoaderController.LightmapItem item = new LightmapLoaderController.LightmapItem();
+				item.LightmapFar.Add(Texture("lightmap" + room + "Far"));
+				item.LightmapNear.Add(Texture("lightmap" + room + "Near"));
+				lightmaps.Lightmaps.Add(item);
+			}
+
+			GameObject menu = new GameObject("MainMenu");
+			menu.AddComponent<AudioSource>();
+			MainMenuController controller = Fill(menu.AddComponent<MainMenuController>(), MenuTexture);
+			controller.VictimsList = System.Array.ConvertAll(Victims, name => new MainMenuController.Victim { Name = name, FaceTexture = Texture(name + "Face", 256, 256) });
+			controller.RoomsList = System.Array.ConvertAll(Rooms, name => new MainMenuController.Room { Name = name, RoomTexture = Texture(name + " Picture", 512, 512) });
+			controller.WeaponList = System.Array.ConvertAll(Weapons, name => new MainMenuController.Weapon { Name = name, WeaponTexture = Texture(name + " Picture", 256, 256) });
+			controller.ModelLoaderControllerComponent = models;
+			controller.WeaponLoaderControllerComponent = weapons;
+			controller.GameCenterControllerComponent = gameCenter.AddComponent<GameCenterController>();
+			controller.InviteManagerComponent = facebook.AddComponent<FacebookController>();
 		}
 	}
 }

@@ -1,0 +1,59 @@
+// Starts the game as the start program does, on a fresh data folder, and reads what it did.
+using System;
+using System.IO;
+using RagdollGame.SettingsSystem;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	public static class Play
+	{
+		public static string DataPath;
+		private static StringWriter _output;
+
+		// Starts the game and runs frames until the main menu is loaded.
+		public static void ToMenu(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, ConnectionTesterStatus status = ConnectionTesterStatus.Error)
+		{
+			Start(platform, status);
+			Until(() => UnityEngine.Object.FindObjectsOfType(typeof(RagdollGame.UISystem.MainMenuController)).Length > 0, 300);
+		}
+
+		public static void Start(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, ConnectionTesterStatus status = ConnectionTesterStatus.Error, string data = null)
+		{
+			DataPath = data ?? Path.Combine(Path.GetTempPath(), "ragdoll-test-" + Guid.NewGuid().ToString("N"));
+			_output = new StringWriter();
+			Console.SetOut(_output);
+			Player.Game.Start(platform, DataPath, Player.Game.DefaultContent(), 1080, 1920);
+			Host.ConnectionStatus = status;
+		}
+
+		public static void Until(Func<bool> done, int frames)
+		{
+			for (int i = 0; i < frames && !done(); i++)
+				Host.Frame();
+			Assert.True(done(), "not reached in " + frames + " frames");
+		}
+
+		public static void Run(string commands)
+		{
+			foreach (string line in commands.Split('\n'))
+				Player.Game.Run(line, Console.Out);
+		}
+
+		public static string Output { get { return _output.ToString(); } }
+
+		public static string Screen()
+		{
+			StringWriter screen = new StringWriter();
+			Player.Game.Screen(screen);
+			return screen.ToString();
+		}
+
+		public static SettingsController Settings { get { return GameObject.Find("SettingsController").GetComponent<SettingsController>(); } }
+
+		public static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectsOfType(typeof(T))[0]; }
+	}
+}
