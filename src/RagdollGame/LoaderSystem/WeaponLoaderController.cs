@@ -16,6 +16,18 @@ namespace RagdollGame.LoaderSystem
 			InitWeapon(GameObject.Find("SettingsController").GetComponent<SettingsController>().ActiveWeapon);
 		}
 
+		void Update()
+		{
+			SettingsController settingsController = GameObject.Find("SettingsController").GetComponent<SettingsController>();
+
+			// Set when the fatality swaps the active weapon.
+			if(settingsController.IsWeaponReactivate)
+			{
+				settingsController.IsWeaponReactivate = false;
+				InitWeapon();
+			}
+		}
+
 		public void InitWeapon()
 		{
 			DisableWeapons();
