@@ -97,11 +97,11 @@ namespace RagdollGame.SettingsSystem
 
 		public bool MusicEnabled = true;
 
-		public string CurrencyFileName = "currency.txt";
+		public string CurrencyFileName = "/currency.txt";
 
-		public string ExperienceFileName = "experience.txt";
+		public string ExperienceFileName = "/experience.txt";
 
-		public string ExperienceLastRecordFileName = "experienceLastRecord.txt";
+		public string ExperienceLastRecordFileName = "/experienceLastRecord.txt";
 
 		public string ResourcesRoomScenePathPrefix = "Prefabs/RoomScene/Room0";
 
