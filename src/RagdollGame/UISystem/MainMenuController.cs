@@ -1640,7 +1640,7 @@ namespace RagdollGame.UISystem
 					CustomGUITextures.PlayButtonTexture = CustomGUITextures.PlayButtonOffTexture;
 					if (CustomInput.IsMouseUpOnThisFrame() && playButtonRect.Contains(CustomInput.GetMouseInvertedPosition()) 
 					    && playButtonRect.Contains(this._lastMouseDownPosition)) {
-						RagdollGame.SDKIntegrationSystem.FlurryManager.LogEvent(RagdollGame.SDKIntegrationSystem.FlurryManager.EventList.Menu_Start_Game_Button.ToString());
+						RagdollGame.SDKIntegrationSystem.FlurryManager.LogEvent(RagdollGame.SDKIntegrationSystem.FlurryManager.EventList.Menu_Play_Button.ToString());
 						PlayButtonClickSound();
 						// NavigateTo runs before StartGame, so LOADING is already the active
 						// screen when the scene load is requested.
