@@ -1,5 +1,6 @@
 // MainMenuScene: the menu controller with its lists and art, the loaders it drives, the services
 // and sound switches, the room and lightmap loaders for callers, and the menu camera.
+using System;
 using RagdollGame.GameCenterSystem;
 using RagdollGame.LoaderSystem;
 using RagdollGame.SoundSystem;
@@ -10,9 +11,6 @@ namespace Player
 {
 	public static partial class Scenes
 	{
-		public static readonly string[] Rooms = { "Room 1", "Room 2", "Spaceship", "Ruined City" };
-		public static readonly string[] Weapons = { "Bat", "Hammer", "Crowbar", "Hatchet", "Blow Torch" };
-
 		// Art sizes by field name (first matching prefix, else 256 x 128). MainMenuController takes
 		// button heights from aspect ratios; these keep every screen's buttons on screen and apart.
 		private static readonly (string Prefix, int Width, int Height)[] MenuSizes =
@@ -33,6 +31,8 @@ namespace Player
 
 		private static void BuildMainMenuScene()
 		{
+			string[] roomNames = { "Room 1", "Room 2", "Spaceship", "Ruined City" };
+			string[] weaponNames = { "Weapon 1", "Weapon 2", "Crowbar", "Hatchet", "Blow Torch" };
 			BuildCommon();
 			new GameObject("AndroidSystemButton").AddComponent<AndroidSystemButton>();
 
@@ -40,12 +40,19 @@ namespace Player
 			camera.transform.position = new Vector3(0, 1, -10);
 			camera.AddComponent<Camera>();
 
+			// The victims' parts start hidden; the loader shows the chosen one.
 			ModelLoaderController models = new GameObject("ModelLoader").AddComponent<ModelLoaderController>();
+			GameObject Part(string name)
+			{
+				GameObject part = Make(name, models.transform, Vector3.zero);
+				part.SetActive(false);
+				return part;
+			}
 			foreach ((string kind, var list) in new[] { ("Master", models.MasterModelList), ("Ragdoll", models.RagdollModelList), ("FatalityMaster", models.FatalityMasterModelList), ("FatalityRagdoll", models.FatalityRagdollModelList) })
 				foreach (string victim in Victims)
-					list.Add(new ModelLoaderController.ModelGroup { Body = Make(kind + " " + victim + " Body", models.transform, Vector3.zero), Head = Make(kind + " " + victim + " Head", models.transform, Vector3.zero) });
+					list.Add(new ModelLoaderController.ModelGroup { Body = Part(kind + " " + victim + " Body"), Head = Part(kind + " " + victim + " Head") });
 			WeaponLoaderController weapons = new GameObject("WeaponLoader").AddComponent<WeaponLoaderController>();
-			foreach (string weapon in Weapons)
+			foreach (string weapon in weaponNames)
 				weapons.WeaponList.Add(Make(weapon, weapons.transform, Vector3.zero));
 
 			GameObject gameCenter = new GameObject("GameCenterController");
@@ -62,7 +69,7 @@ namespace Player
 			GameObject rooms = new GameObject("RoomLoader");
 			rooms.AddComponent<RoomLoaderController>().MainMenuCamera = camera;
 			LightmapLoaderController lightmaps = rooms.AddComponent<LightmapLoaderController>();
-			for (int room = 0; room < Rooms.Length; room++)
+			for (int room = 0; room < roomNames.Length; room++)
 			{
 				LightmapLoaderController.LightmapItem item = new LightmapLoaderController.LightmapItem();
 				item.LightmapFar.Add(Texture("lightmap" + room + "Far"));
@@ -73,9 +80,9 @@ namespace Player
 			GameObject menu = new GameObject("MainMenu");
 			menu.AddComponent<AudioSource>();
 			MainMenuController controller = Fill(menu.AddComponent<MainMenuController>(), MenuTexture);
-			controller.VictimsList = System.Array.ConvertAll(Victims, name => new MainMenuController.Victim { Name = name, FaceTexture = Texture(name + "Face", 256, 256) });
-			controller.RoomsList = System.Array.ConvertAll(Rooms, name => new MainMenuController.Room { Name = name, RoomTexture = Texture(name + " Picture", 512, 512) });
-			controller.WeaponList = System.Array.ConvertAll(Weapons, name => new MainMenuController.Weapon { Name = name, WeaponTexture = Texture(name + " Picture", 256, 256) });
+			controller.VictimsList = Array.ConvertAll(Victims, name => new MainMenuController.Victim { Name = name, FaceTexture = Texture(name + "Face", 256, 256) });
+			controller.RoomsList = Array.ConvertAll(roomNames, name => new MainMenuController.Room { Name = name, RoomTexture = Texture(name + " Picture", 512, 512) });
+			controller.WeaponList = Array.ConvertAll(weaponNames, name => new MainMenuController.Weapon { Name = name, WeaponTexture = Texture(name + " Picture", 256, 256) });
 			controller.ModelLoaderControllerComponent = models;
 			controller.WeaponLoaderControllerComponent = weapons;
 			controller.GameCenterControllerComponent = gameCenter.AddComponent<GameCenterController>();
