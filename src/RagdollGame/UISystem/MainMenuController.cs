@@ -528,7 +528,7 @@ namespace RagdollGame.UISystem
 				float rotateDuration = UnityEngine.Random.Range(30.0f, 40.0f);
 				
 				_secondLayerBones[i] = new BackgroundBoneInfo();
-				_secondLayerBones[i].translateAnimation = new TranslateAnimation(new Vector2(Screen.width + _customGUILayout.secondLayerBoneWidth + 100, position), new Vector2(-_customGUILayout.secondLayerBoneHeight - 100, position), translateDuration, true);
+				_secondLayerBones[i].translateAnimation = new TranslateAnimation(new Vector2(Screen.width + _customGUILayout.secondLayerBoneWidth + 100, position), new Vector2(-_customGUILayout.secondLayerBoneWidth - 100, position), translateDuration, true);
 				_secondLayerBones[i].rotateAnimation =  new RotateAnimation(0.0f, 360.0f, rotateDuration, true);
 				_secondLayerBones[i].texture = CustomGUITextures.boneTexture2;
 				_secondLayerBones[i].translateAnimation.Init();
@@ -548,7 +548,7 @@ namespace RagdollGame.UISystem
 				float rotateDuration = UnityEngine.Random.Range(40.0f, 50.0f);
 				
 				_thirdLayerBones[i] = new BackgroundBoneInfo();
-				_thirdLayerBones[i].translateAnimation = new TranslateAnimation(new Vector2(Screen.width + _customGUILayout.thirdLayerBoneWidth + 100, position), new Vector2(-_customGUILayout.thirdLayerBoneHeight - 100, position), translateDuration, true);
+				_thirdLayerBones[i].translateAnimation = new TranslateAnimation(new Vector2(Screen.width + _customGUILayout.thirdLayerBoneWidth + 100, position), new Vector2(-_customGUILayout.thirdLayerBoneWidth - 100, position), translateDuration, true);
 				_thirdLayerBones[i].rotateAnimation =  new RotateAnimation(0.0f, 360.0f, rotateDuration, true);
 				_thirdLayerBones[i].texture = CustomGUITextures.boneTexture3;
 				_thirdLayerBones[i].translateAnimation.Init();
@@ -1730,7 +1730,7 @@ namespace RagdollGame.UISystem
 			} else if (_screenId == ScreenID.SELECT_ROOM) {
 				if (CustomInput.IsMouseDown()) {
 					if (CustomInput.IsMouseDownOnThisFrame()) {
-						if (CustomInput.GetMouseInvertedPosition().x > _customGUILayout.centerTopBarHeight) {
+						if (CustomInput.GetMouseInvertedPosition().y > _customGUILayout.centerTopBarHeight) {
 							_lastMouseDownPosition = CustomInput.GetMouseInvertedPosition();
 							_lastMouseDownTimestamp = GetTimestamp();
 						}
