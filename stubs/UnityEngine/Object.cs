@@ -194,9 +194,20 @@ namespace UnityEngine
 		{
 			if (_done || IsWaiting())
 				return;
-			if (_owner._destroyed || _owner._gameObject._destroyed || !_routine.MoveNext())
+			try
 			{
+				if (_owner._destroyed || _owner._gameObject._destroyed || !_routine.MoveNext())
+				{
+					_done = true;
+					return;
+				}
+			}
+			catch (Exception e)
+			{
+				// As in the engine, an error stops only this coroutine.
 				_done = true;
+				Host.Exceptions.Add(e);
+				Debug.LogException(e);
 				return;
 			}
 			_waitingOn = _routine.Current is IEnumerator nested ? _owner.StartCoroutine(nested) : _routine.Current;
