@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -36,36 +35,33 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		private static readonly HttpClient _client = new HttpClient();
-		private readonly Task<(byte[], string)> _request;
+		private readonly byte[] _bytes = new byte[0];
+		private readonly string _error;
 
+		// Frames here run faster than real time, so the request is done at once.
 		public WWW(string url)
-		{
-			_request = url.StartsWith("file://") ? Task.FromResult(ReadFile(url.Substring("file://".Length))) : Fetch(url);
-		}
-
-		private static (byte[], string) ReadFile(string path)
-		{
-			try { return (File.ReadAllBytes(path), null); }
-			catch (Exception e) { return (new byte[0], e.Message); }
-		}
-
-		private static async Task<(byte[], string)> Fetch(string url)
 		{
 			try
 			{
-				using (HttpResponseMessage response = await _client.GetAsync(url))
+				if (url.StartsWith("file://"))
+					_bytes = File.ReadAllBytes(url.Substring("file://".Length));
+				else
 				{
-					byte[] body = await response.Content.ReadAsByteArrayAsync();
-					return (body, response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase);
+					using (HttpResponseMessage response = _client.GetAsync(url).GetAwaiter().GetResult())
+					{
+						_bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+						if (!response.IsSuccessStatusCode)
+							_error = (int)response.StatusCode + " " + response.ReasonPhrase;
+					}
 				}
 			}
-			catch (Exception e) { return (new byte[0], e.Message); }
+			catch (Exception e) { _error = e.Message; }
 		}
 
-		public bool isDone { get { return _request.IsCompleted; } }
-		public byte[] bytes { get { return _request.Result.Item1; } }
-		public string error { get { return _request.Result.Item2; } }
-		public AssetBundle assetBundle { get { return error == null ? new AssetBundle(Encoding.UTF8.GetString(bytes)) : null; } }
+		public bool isDone { get { return true; } }
+		public byte[] bytes { get { return _bytes; } }
+		public string error { get { return _error; } }
+		public AssetBundle assetBundle { get { return _error == null ? new AssetBundle(Encoding.UTF8.GetString(_bytes)) : null; } }
 
 		public void Dispose() { }
 	}

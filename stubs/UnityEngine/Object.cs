@@ -183,7 +183,6 @@ namespace UnityEngine
 			switch (_waitingOn)
 			{
 				case Coroutine c: return !c._done;
-				case WWW w: return !w.isDone;
 				case AsyncOperation a: return !a.isDone;
 				default: return false;
 			}
