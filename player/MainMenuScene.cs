@@ -11,28 +11,17 @@ namespace Player
 {
 	public static partial class Scenes
 	{
-		// Art sizes by field name (first matching prefix, else 256 x 128). MainMenuController takes
-		// button heights from aspect ratios; these keep every screen's buttons on screen and apart.
-		private static readonly (string Prefix, int Width, int Height)[] MenuSizes =
-		{
+		// MainMenuController takes button heights from aspect ratios; these sizes keep every
+		// screen's buttons on screen and apart.
+		private static readonly Func<string, Texture2D> MenuTexture = Sizes(
 			("Start", 566, 174), ("Play", 566, 174), ("Leaderboards", 566, 144), ("Invite", 566, 144), ("Restore", 566, 144),
 			("Settings", 128, 128), ("Back", 128, 128), ("Saw", 512, 512), ("Logo", 450, 370), ("Blade", 640, 502),
 			("settingsBlade", 640, 300), ("switcherButton", 96, 96), ("switcher", 154, 96), ("VictimO", 600, 200),
-			("VictimNot", 600, 200), ("Arrow", 64, 128), ("selectRoomLabel", 512, 128), ("coin", 64, 64), ("BonusPrice", 200, 80)
-		};
-
-		private static Texture2D MenuTexture(string field)
-		{
-			foreach ((string prefix, int width, int height) in MenuSizes)
-				if (field.StartsWith(prefix))
-					return Texture(field, width, height);
-			return Texture(field);
-		}
+			("VictimNot", 600, 200), ("Arrow", 64, 128), ("selectRoomLabel", 512, 128), ("coin", 64, 64), ("BonusPrice", 200, 80));
 
 		private static void BuildMainMenuScene()
 		{
 			string[] roomNames = { "Room 1", "Room 2", "Spaceship", "Ruined City" };
-			string[] weaponNames = { "Weapon 1", "Weapon 2", "Crowbar", "Hatchet", "Blow Torch" };
 			BuildCommon();
 			new GameObject("AndroidSystemButton").AddComponent<AndroidSystemButton>();
 
@@ -52,7 +41,7 @@ namespace Player
 				foreach (string victim in Victims)
 					list.Add(new ModelLoaderController.ModelGroup { Body = Part(kind + " " + victim + " Body"), Head = Part(kind + " " + victim + " Head") });
 			WeaponLoaderController weapons = new GameObject("WeaponLoader").AddComponent<WeaponLoaderController>();
-			foreach (string weapon in weaponNames)
+			foreach (string weapon in WeaponNames)
 				weapons.WeaponList.Add(Make(weapon, weapons.transform, Vector3.zero));
 
 			GameObject gameCenter = new GameObject("GameCenterController");
@@ -82,7 +71,7 @@ namespace Player
 			MainMenuController controller = Fill(menu.AddComponent<MainMenuController>(), MenuTexture);
 			controller.VictimsList = Array.ConvertAll(Victims, name => new MainMenuController.Victim { Name = name, FaceTexture = Texture(name + "Face", 256, 256) });
 			controller.RoomsList = Array.ConvertAll(roomNames, name => new MainMenuController.Room { Name = name, RoomTexture = Texture(name + " Picture", 512, 512) });
-			controller.WeaponList = Array.ConvertAll(weaponNames, name => new MainMenuController.Weapon { Name = name, WeaponTexture = Texture(name + " Picture", 256, 256) });
+			controller.WeaponList = Array.ConvertAll(WeaponNames, name => new MainMenuController.Weapon { Name = name, WeaponTexture = Texture(name + " Picture", 256, 256) });
 			controller.ModelLoaderControllerComponent = models;
 			controller.WeaponLoaderControllerComponent = weapons;
 			controller.GameCenterControllerComponent = gameCenter.AddComponent<GameCenterController>();

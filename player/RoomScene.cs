@@ -7,6 +7,7 @@
 // assumes, so on a 1080 x 1920 screen the head lies in the vertical-kick band, the torso in the
 // angular one and the legs in the horizontal one, and a swing path's root lands about 2.3 below the
 // tapped point (1.25 for the angular correction): the paths below are drawn from there.
+using System;
 using System.Collections.Generic;
 using AnimFollow;
 using RagdollGame.AnimationSystem;
@@ -60,25 +61,12 @@ namespace Player
 			("AngularRight", new[] { new Vector3(1.6f, 2.85f, 0), new Vector3(0, 1.25f, 0), new Vector3(-1f, 0.25f, 0) }, new Vector3(-45, 0, 270), 120, 240)
 		};
 
-		private static readonly string[] WeaponNames = { "Weapon 1", "Weapon 2", "Crowbar", "Hatchet", "Blow Torch" };
-
-		// Art sizes by field name (first matching prefix, else 256 x 128). GameGUIController takes
-		// button heights from aspect ratios; these keep the results and pause buttons on screen and
-		// apart.
-		private static readonly (string Prefix, int Width, int Height)[] RoomSizes =
-		{
+		// GameGUIController takes button heights from aspect ratios; these sizes keep the results
+		// and pause buttons on screen and apart.
+		private static readonly Func<string, Texture2D> RoomTexture = Sizes(
 			("Three", 256, 256), ("Two", 256, 256), ("One", 256, 256), ("Go", 256, 256), ("Pause", 128, 128), ("Play", 128, 128),
 			("WatchVideo", 128, 128), ("Restart", 128, 128), ("Home", 128, 128), ("Facebook", 128, 128), ("Youtube", 128, 128),
-			("Leaderboards", 512, 64), ("BeatMyScore", 512, 64)
-		};
-
-		private static Texture2D RoomTexture(string field)
-		{
-			foreach ((string prefix, int width, int height) in RoomSizes)
-				if (field.StartsWith(prefix))
-					return Texture(field, width, height);
-			return Texture(field);
-		}
+			("Leaderboards", 512, 64), ("BeatMyScore", 512, 64));
 
 		private static void BuildRoomScene()
 		{

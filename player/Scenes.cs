@@ -16,6 +16,7 @@ namespace Player
 	public static partial class Scenes
 	{
 		public static readonly string[] Victims = { "Angelina", "Barak", "Tony", "Justin", "Kim", "Flayd" };
+		private static readonly string[] WeaponNames = { "Weapon 1", "Weapon 2", "Crowbar", "Hatchet", "Blow Torch" };
 
 		public static void Register(string contentUrl)
 		{
@@ -100,6 +101,19 @@ namespace Player
 		public static Texture2D Texture(string name, int width = 256, int height = 128)
 		{
 			return new Texture2D(width, height) { name = name };
+		}
+
+		// A size function for Fill: art sizes by field name, the first prefix that matches, else
+		// 256 x 128.
+		private static Func<string, Texture2D> Sizes(params (string Prefix, int Width, int Height)[] sizes)
+		{
+			return field =>
+			{
+				foreach ((string prefix, int width, int height) in sizes)
+					if (field.StartsWith(prefix))
+						return Texture(field, width, height);
+				return Texture(field);
+			};
 		}
 
 		// Gives each empty asset field (texture, skin, clip, material) of the target a blank
