@@ -34,12 +34,18 @@ namespace RagdollGame.GameCenterSystem
 			if (!SA_Singleton<GooglePlayConnection>.IsDestroyed) {
 								SA_Singleton<GooglePlayConnection>.instance.removeEventListener ("player_connected", new EventHandlerFunction (OnPlayerConnected));
 								SA_Singleton<GooglePlayConnection>.instance.removeEventListener ("player_disconnected", new EventHandlerFunction (OnPlayerDisconnected));
+								SA_Singleton<GooglePlayConnection>.instance.removeEventListener ("connection_result_received", new DataEventHandlerFunction (OnConnectionResult));
 						}
 
 			
 			if (!SA_Singleton<GooglePlayManager>.IsDestroyed) {
 								SA_Singleton<GooglePlayManager>.instance.removeEventListener ("achievement_updated", new DataEventHandlerFunction (OnAchivmentUpdated));
 								SA_Singleton<GooglePlayManager>.instance.removeEventListener ("score_submited", new DataEventHandlerFunction (OnScoreSubmited));
+								SA_Singleton<GooglePlayManager>.instance.removeEventListener ("send_gift_result_received", new DataEventHandlerFunction (OnGiftResult));
+								SA_Singleton<GooglePlayManager>.instance.removeEventListener ("pending_game_requests_detected", new DataEventHandlerFunction (OnPendingGiftsDetected));
+								SA_Singleton<GooglePlayManager>.instance.removeEventListener ("game_requests_accepted", new DataEventHandlerFunction (OnGameRequestAccepted));
+								SA_Singleton<GooglePlayManager>.instance.removeEventListener ("avaliable_device_account_loaded", new EventHandlerFunction (OnAccsLoaded));
+								SA_Singleton<GooglePlayManager>.instance.removeEventListener ("oauth_tocken_loaded", new EventHandlerFunction (OnToeknLoaded));
 						}
 				}
 
