@@ -1,6 +1,7 @@
 // Starts the game as the start program does, on a fresh data folder, and reads what it did.
 using System;
 using System.IO;
+using System.Reflection;
 using RagdollGame.SettingsSystem;
 using UnityEngine;
 using Xunit;
@@ -21,12 +22,18 @@ namespace Tests
 			Until(() => UnityEngine.Object.FindObjectsOfType(typeof(RagdollGame.UISystem.MainMenuController)).Length > 0, 300);
 		}
 
-		public static void Start(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, ConnectionTesterStatus status = ConnectionTesterStatus.Error, string data = null)
+		// content: a content server URL (file://...) instead of stubs/content.
+		public static void Start(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, ConnectionTesterStatus status = ConnectionTesterStatus.Error, string data = null, string content = null)
 		{
 			DataPath = data ?? Path.Combine(Path.GetTempPath(), "ragdoll-test-" + Guid.NewGuid().ToString("N"));
 			_output = new StringWriter();
 			Console.SetOut(_output);
-			Player.Game.Start(platform, DataPath, Player.Game.DefaultContent(), 1080, 1920);
+			// A start is a new process for the game: its static state starts over.
+			foreach (Type type in new[] { typeof(RagdollGame.GameCenterSystem.BillingManagerController), typeof(RagdollGame.InputSystem.CustomInput) })
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!field.IsLiteral && !field.IsInitOnly)
+						field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+			Player.Game.Start(platform, DataPath, content ?? Player.Game.DefaultContent(), 1080, 1920);
 			Host.ConnectionStatus = status;
 		}
 
