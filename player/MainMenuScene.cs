@@ -3,7 +3,6 @@
 using System;
 using RagdollGame.GameCenterSystem;
 using RagdollGame.LoaderSystem;
-using RagdollGame.SoundSystem;
 using RagdollGame.UISystem;
 using UnityEngine;
 
@@ -44,16 +43,7 @@ namespace Player
 			foreach (string weapon in WeaponNames)
 				weapons.WeaponList.Add(Make(weapon, weapons.transform, Vector3.zero));
 
-			GameObject gameCenter = new GameObject("GameCenterController");
-			gameCenter.AddComponent<AudioSource>();
-			GameObject facebook = new GameObject("FacebookController");
-			facebook.AddComponent<AudioSource>();
-			GameObject music = new GameObject("MusicController");
-			music.AddComponent<AudioSource>().clip = new AudioClip { name = "MenuMusic" };
-			music.AddComponent<MusicController>();
-			GameObject sound = new GameObject("SoundController");
-			sound.AddComponent<AudioSource>();
-			sound.AddComponent<SoundController>();
+			(GameCenterController gameCenter, FacebookController facebook) = BuildServices("MenuMusic");
 
 			GameObject rooms = new GameObject("RoomLoader");
 			rooms.AddComponent<RoomLoaderController>().MainMenuCamera = camera;
@@ -74,8 +64,8 @@ namespace Player
 			controller.WeaponList = Array.ConvertAll(WeaponNames, name => new MainMenuController.Weapon { Name = name, WeaponTexture = Texture(name + " Picture", 256, 256) });
 			controller.ModelLoaderControllerComponent = models;
 			controller.WeaponLoaderControllerComponent = weapons;
-			controller.GameCenterControllerComponent = gameCenter.AddComponent<GameCenterController>();
-			controller.InviteManagerComponent = facebook.AddComponent<FacebookController>();
+			controller.GameCenterControllerComponent = gameCenter;
+			controller.InviteManagerComponent = facebook;
 		}
 	}
 }

@@ -144,14 +144,7 @@ namespace Player
 			GesturesController gestures = new GameObject("GesturesController").AddComponent<GesturesController>();
 			new GameObject("InputController").AddComponent<InputController>();
 			VideoController video = new GameObject("VideoController").AddComponent<VideoController>();
-			GameCenterController gameCenter = new GameObject("GameCenterController").AddComponent<GameCenterController>();
-			FacebookController facebook = new GameObject("FacebookController").AddComponent<FacebookController>();
-			GameObject music = new GameObject("MusicController");
-			music.AddComponent<AudioSource>().clip = new AudioClip { name = "RoomMusic" };
-			music.AddComponent<MusicController>();
-			GameObject sound = new GameObject("SoundController");
-			sound.AddComponent<AudioSource>();
-			sound.AddComponent<SoundController>();
+			(GameCenterController gameCenter, FacebookController facebook) = BuildServices("RoomMusic");
 			new GameObject("LightmapABLoader").AddComponent<LightmapABLoaderController>();
 
 			GameObject guiObject = new GameObject("GameGUI");

@@ -4,9 +4,11 @@ using System;
 using System.Collections;
 using System.Reflection;
 using RagdollGame.DebugSystem;
+using RagdollGame.GameCenterSystem;
 using RagdollGame.Net;
 using RagdollGame.NetSystem;
 using RagdollGame.SDKIntegrationSystem;
+using RagdollGame.SoundSystem;
 using RagdollGame.UISystem;
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,6 +62,23 @@ namespace Player
 			settings.AddComponent<RagdollGame.CurrencySystem.CurrencyController>();
 			settings.AddComponent<RagdollGame.ExperienceSystem.ExperienceController>();
 			new GameObject("FlurryManager").AddComponent<FlurryManager>();
+		}
+
+		// GameCenterController, FacebookController and the music and sound switches, each with its
+		// AudioSource.
+		private static (GameCenterController, FacebookController) BuildServices(string music)
+		{
+			GameCenterController gameCenter = new GameObject("GameCenterController").AddComponent<GameCenterController>();
+			FacebookController facebook = new GameObject("FacebookController").AddComponent<FacebookController>();
+			gameCenter.gameObject.AddComponent<AudioSource>();
+			facebook.gameObject.AddComponent<AudioSource>();
+			GameObject musicObject = new GameObject("MusicController");
+			musicObject.AddComponent<AudioSource>().clip = new AudioClip { name = music };
+			musicObject.AddComponent<MusicController>();
+			GameObject sound = new GameObject("SoundController");
+			sound.AddComponent<AudioSource>();
+			sound.AddComponent<SoundController>();
+			return (gameCenter, facebook);
 		}
 
 		private static void BuildLoadingScene(string contentUrl)
