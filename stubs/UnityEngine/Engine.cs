@@ -312,7 +312,6 @@ namespace UnityEngine
 			map[source.transform] = copy.transform;
 			copy.transform.localPosition = source.transform.localPosition;
 			copy.transform.localRotation = source.transform.localRotation;
-			copy.transform.localScale = source.transform.localScale;
 			foreach (Component c in source._components)
 				if (!(c is Transform))
 				{

@@ -16,9 +16,7 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int fingerId;
 	}
 
 	public static class Input
@@ -53,7 +51,7 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			TouchPhase phase = !_down ? TouchPhase.Ended : !_wasDown ? TouchPhase.Began : _position == _lastPosition ? TouchPhase.Stationary : TouchPhase.Moved;
-			return new Touch { position = _position, deltaPosition = _position - _lastPosition, phase = phase };
+			return new Touch { position = _position, phase = phase };
 		}
 	}
 

@@ -234,7 +234,6 @@ namespace UnityEngine
 
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
 
 		public Transform parent
 		{
@@ -254,7 +253,6 @@ namespace UnityEngine
 		public Transform root { get { return _parent is null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
-		public IEnumerator GetEnumerator() { return new List<Transform>(_children).GetEnumerator(); }
 
 		public Vector3 position
 		{
@@ -268,8 +266,6 @@ namespace UnityEngine
 			set { localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 	}
