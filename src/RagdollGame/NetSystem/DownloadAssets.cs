@@ -20,6 +20,7 @@ namespace RagdollGame.NetSystem
         private Transform _transform;
         private bool _isDone = false;
         private string _loadingSceneName = "MainMenuScene";
+        [SerializeField]
         private string _serverPath = "https://downloads.example/content";
         private string _XMLFilePath = "/assets/assets.xml";
         private string _XMLNewFilePath = "/assets/assetsNew.xml";
