@@ -1,6 +1,7 @@
 // Starts the game as the start program does, on a fresh data folder, and reads what it did.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using RagdollGame.SettingsSystem;
 using UnityEngine;
@@ -19,7 +20,12 @@ namespace Tests
 		public static void ToMenu(RuntimePlatform platform = RuntimePlatform.LinuxPlayer, ConnectionTesterStatus status = ConnectionTesterStatus.Error)
 		{
 			Start(platform, status);
-			Until(() => UnityEngine.Object.FindObjectsOfType(typeof(RagdollGame.UISystem.MainMenuController)).Length > 0, 300);
+			Until(InMenu, 300);
+		}
+
+		public static bool InMenu()
+		{
+			return UnityEngine.Object.FindObjectsOfType(typeof(RagdollGame.UISystem.MainMenuController)).Length > 0;
 		}
 
 		// content: a content server URL (file://...) instead of stubs/content.
@@ -51,6 +57,17 @@ namespace Tests
 		}
 
 		public static string Output { get { return _output.ToString(); } }
+
+		public static string[] Lines()
+		{
+			return Output.Split('\n').Select(line => line.TrimEnd('\r')).ToArray();
+		}
+
+		// How many printed lines are exactly this one.
+		public static int Count(string line)
+		{
+			return Lines().Count(l => l == line);
+		}
 
 		public static string Screen()
 		{

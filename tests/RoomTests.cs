@@ -35,7 +35,7 @@ namespace Tests
 			Assert.Equal(weapon, settings.ActiveWeapon);
 			set?.Invoke(settings);
 			Play.Run("click 540 1720\nframes 2");
-			Assert.Equal(1, Count("[scene] RoomScene loaded"));
+			Assert.Equal(1, Play.Count("[scene] RoomScene loaded"));
 			return settings;
 		}
 
@@ -49,8 +49,6 @@ namespace Tests
 		}
 
 		private static bool Drew(string what) => Host.Drawn.Any(drawn => drawn.What == what);
-		private static string[] Lines() => Play.Output.Split('\n').Select(line => line.TrimEnd('\r')).ToArray();
-		private static int Count(string line) => Lines().Count(l => l == line);
 		private static GameObject Weapon(int id) => Play.Find<WeaponLoaderController>().WeaponList[id];
 		private static void Pointer(float x, float y, bool down) => Host.SetPointer(x, 1920 - y, down);
 
@@ -67,7 +65,7 @@ namespace Tests
 			}
 			Play.Run("frames 2");
 			Assert.True(settings.IsStarted && !Drew("GoTexture") && Drew("00:29"));
-			Assert.Equal(new[] { "THREE!", "TWO!", "ONE!", "GO!" }, Lines().Where(l => l is "THREE!" or "TWO!" or "ONE!" or "GO!"));
+			Assert.Equal(new[] { "THREE!", "TWO!", "ONE!", "GO!" }, Play.Lines().Where(l => l is "THREE!" or "TWO!" or "ONE!" or "GO!"));
 			Assert.Equal("GoAudioClip", gui.GetComponent<AudioSource>().LastPlayed.name);
 			Play.Run("frames 1500");
 			Assert.InRange(gui.GetRoundTimeRemaining(), 4, 5);
@@ -230,14 +228,14 @@ namespace Tests
 			Play.Run("click 108 108\nframes 10");
 			Assert.True(!settings.IsPaused && gui.CustomAnimator.speed == 1 && (bool)input.GetValue(gui.GesturesControllerCompenent));
 			Assert.True(master.position != still.Item1 && gui.GetRoundTimeRemaining() < still.Item2);
-			Assert.Equal((1, 1), (Count("INFO: Pause recording video"), Count("INFO: Resume recording video.")));
+			Assert.Equal((1, 1), (Play.Count("INFO: Pause recording video"), Play.Count("INFO: Resume recording video.")));
 			Play.Run("click 540 1100\nframes 20\nclick 108 108\nframes 2\nclick 396 1230\nframes 2");
 			int score = (int)Math.Round(gui.ScoreControllerComponent.GetScore());
 			Assert.True(score > 0 && score == settings.PlayerExperienceLastRecord);
-			Assert.Equal((2, 1), (Count("[scene] RoomScene loaded"), Count("INFO: Stop recording video")));
+			Assert.Equal((2, 1), (Play.Count("[scene] RoomScene loaded"), Play.Count("INFO: Stop recording video")));
 			Assert.True(!settings.IsPaused && !settings.IsStarted && settings.CurrentScore == 0 && Drew("ThreeTexture"));
 			Play.Run("frames 250\nclick 108 108\nframes 2\nclick 684 1230\nframes 2");
-			Assert.Equal(2, Count("[scene] MainMenuScene loaded"));
+			Assert.Equal(2, Play.Count("[scene] MainMenuScene loaded"));
 		}
 
 		// Job 19: final fatality, coins, submitted score, blade, score count-up, then each button.
@@ -253,7 +251,7 @@ namespace Tests
 			float score = Play.Find<ScoreController>().GetScore();
 			Assert.True(settings.IsHideHead && fatality.RagdollControl_AFComponent.falling && fatality.HeadBloodGameObject.activeSelf);
 			Assert.Equal(coins + (int)(score / 150), settings.PlayerCoins);
-			Assert.Equal(1, Count("Score " + settings.CurrentScore + " Submited for leaderboard_high_scores"));
+			Assert.Equal(1, Play.Count("Score " + settings.CurrentScore + " Submited for leaderboard_high_scores"));
 			Play.Run("frames 190");
 			Assert.True(Drew("ResultsBladeTexture") && settings.IsHeadExploded);
 			Assert.InRange(int.Parse(Host.Drawn.First(drawn => drawn.Rect.y > 100 && drawn.Rect.y < 200).What), 1, score / 2);
@@ -261,13 +259,13 @@ namespace Tests
 			Assert.True(Drew(Math.Round(score).ToString()) && Drew("FacebookOffTexture") && Drew("HomeOffTexture"));
 
 			Play.Run("click 194 741\nframes 2\nclick 540 470\nframes 2\nclick 540 583\nframes 5\nclick 421 1770\nframes 2\nclick 659 1770\nframes 2");
-			Assert.Equal((1, 1, 2), (Count("INFO: Play video"), Count("Showing Leader Boards UI"), Count("INFO: Share video")));
+			Assert.Equal((1, 1, 2), (Play.Count("INFO: Play video"), Play.Count("Showing Leader Boards UI"), Play.Count("INFO: Share video")));
 			Assert.Contains("Come and Play This Game!", Play.Output);
 			settings.GameplayDuration = 1;
 			Play.Run("click 540 799\nframes 2");
 			Assert.True(!settings.IsFinished && !settings.IsHideHead && settings.PlayerExperienceLastRecord == (int)Math.Round(score));
 			Play.Run("frames 550\nclick 885 741\nframes 2");
-			Assert.Equal((2, 2), (Count("[scene] RoomScene loaded"), Count("[scene] MainMenuScene loaded")));
+			Assert.Equal((2, 2), (Play.Count("[scene] RoomScene loaded"), Play.Count("[scene] MainMenuScene loaded")));
 		}
 
 		// Job 20: the video calls reach the video service on Android and the iPhone, elsewhere only log.
@@ -280,9 +278,9 @@ namespace Tests
 			Go(platform, ready: Record, set: s => s.GameplayDuration = 1);
 			Play.Run("click 108 108\nframes 2\nclick 108 108\nframes 300\nclick 194 741\nframes 2\nclick 421 1770\nframes 2");
 			foreach (string log in new[] { "Start recording video", "Pause recording video", "Resume recording video.", "Stop recording video", "Play video", "Share video" })
-				Assert.Equal(1, Count("INFO: " + log));
+				Assert.Equal(1, Play.Count("INFO: " + log));
 			foreach (string call in new[] { "StartRecording()", "Pause()", "Resume()", "StopRecording()", "ShowWatchView()", "ShowView()" })
-				Assert.Equal(reached, Count("Kamcord: " + call));
+				Assert.Equal(reached, Play.Count("Kamcord: " + call));
 		}
 
 		// Job 21: the path waits while the ragdoll falls and gets up; the getup sound plays once.

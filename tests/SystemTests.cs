@@ -74,9 +74,9 @@ namespace Tests
 			List<float> seen = new List<float>();
 			Play.Until(() =>
 			{
-				if (!InMenu())
+				if (!Play.InMenu())
 					seen.Add(download.LoadingProgress);
-				return InMenu();
+				return Play.InMenu();
 			}, 300);
 			// update.xml, assets.xml and 8 bundles: 10 downloads of 5 before the menu, 100 with it.
 			Assert.Equal(new float[] { 0, 5, 10, 15, 20, 25, 30, 35, 40, 45, 50 }, seen.Distinct());
@@ -117,7 +117,7 @@ namespace Tests
 			Host.Frame();
 			SettingsController settings = Play.Settings;
 			FlurryManager flurry = Play.Find<FlurryManager>();
-			Play.Until(InMenu, 300);
+			Play.Until(Play.InMenu, 300);
 			Host.Frame();
 			AndroidSystemButton button = Play.Find<AndroidSystemButton>();
 			Host.LoadScene("RoomScene");
@@ -166,9 +166,9 @@ namespace Tests
 			BillingManagerController.ResetPurchases();
 			BillingManagerController.purchase(BillingManagerController.AndroidInAppWeaponHatchet);
 			Assert.False(Play.Settings.IsPurchasedWeapons[3]);
-			Assert.Equal(1, Count("Connection Responce: 0 Setup successful."));
-			Assert.Equal(1, Count("Purchased Responce: 1 Not purchased weapon_hatchet"));
-			Assert.Equal(1, Count("Flurry: logEvent(Item_ITEM_NotPurchased\\nID = Not purchased weapon_hatchet)"));
+			Assert.Equal(1, Play.Count("Connection Responce: 0 Setup successful."));
+			Assert.Equal(1, Play.Count("Purchased Responce: 1 Not purchased weapon_hatchet"));
+			Assert.Equal(1, Play.Count("Flurry: logEvent(Item_ITEM_NotPurchased\\nID = Not purchased weapon_hatchet)"));
 		}
 
 		[Fact]
@@ -208,14 +208,14 @@ namespace Tests
 			Host.Frame();
 			Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.state);
 			Assert.Contains("ConnectionResul:  SUCCESS", Play.Output);
-			Assert.Equal(1, Count("Player Connected"));
+			Assert.Equal(1, Play.Count("Player Connected"));
 			Assert.True(Play.Settings.IsBillingManagerInited);
 			Play.Settings.CurrentScore = 4321;
 			Play.Find<GameCenterController>().SubmitScore();
 			Assert.Equal(4321, SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard("leaderboard_high_scores").GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME, GPCollectionType.GLOBAL).score);
 			Assert.Contains("Score 4321 Submited for leaderboard_high_scores", Play.Output);
 			Click("LeaderboardsButtonOffTexture");
-			Assert.Equal(1, Count("Showing Leader Boards UI"));
+			Assert.Equal(1, Play.Count("Showing Leader Boards UI"));
 		}
 
 		[Fact]
@@ -225,11 +225,11 @@ namespace Tests
 			Host.Frame();
 			Host.LoadScene("MainMenuScene");
 			Host.Frame();
-			Assert.Equal(1, Count("Connecting to Play Service..."));
-			Assert.Equal(2, Count("Player Connected"));
-			Assert.Equal(1, Count("Connection Responce: 0 Setup successful."));
+			Assert.Equal(1, Play.Count("Connecting to Play Service..."));
+			Assert.Equal(2, Play.Count("Player Connected"));
+			Assert.Equal(1, Play.Count("Connection Responce: 0 Setup successful."));
 			SA_Singleton<GooglePlayConnection>.instance.dispatch("player_disconnected");
-			Assert.Equal(1, Count("Player Diconnected"));
+			Assert.Equal(1, Play.Count("Player Diconnected"));
 		}
 
 		[Fact]
@@ -253,10 +253,10 @@ namespace Tests
 			Play.ToMenu();
 			Host.Frame();
 			Click("SettingsButtonOffTexture");
-			Assert.Equal(1, Count("Flurry: logEvent(Menu_Settings_Button)"));
+			Assert.Equal(1, Play.Count("Flurry: logEvent(Menu_Settings_Button)"));
 			Play.Run("pause\npause\nresume\nresume\nquit");
 			string start = "Flurry: onStartSession(YOUR_FLURRY_API_KEY)", end = "Flurry: onEndSession()";
-			Assert.Equal(new[] { start, end, start, end }, Lines().Where(line => line.StartsWith("Flurry: on")));
+			Assert.Equal(new[] { start, end, start, end }, Play.Lines().Where(line => line.StartsWith("Flurry: on")));
 		}
 
 		[Fact]
@@ -266,9 +266,9 @@ namespace Tests
 			FlurryManager.LogEvent("Room_ID_Started", "2");
 			FlurryManager.LogEvent("Room_ID_Finished", "2", "900");
 			FlurryManager.LogError("e1", "boom", "Room");
-			Assert.Contains("Flurry: logEvent(Room_ID_Started\\nID = 2)", Lines());
-			Assert.Contains("Flurry: logEvent(Room_ID_Finished\\nID = 2\\nVALUE = 900)", Lines());
-			Assert.Contains("Flurry: onError(e1, boom, Room)", Lines());
+			Assert.Contains("Flurry: logEvent(Room_ID_Started\\nID = 2)", Play.Lines());
+			Assert.Contains("Flurry: logEvent(Room_ID_Finished\\nID = 2\\nVALUE = 900)", Play.Lines());
+			Assert.Contains("Flurry: onError(e1, boom, Room)", Play.Lines());
 		}
 
 		// Job 28: on the iPhone a tap in the menu reaches the start button through CustomInput.
@@ -279,7 +279,7 @@ namespace Tests
 			Host.Frame();
 			Click("StartButtonOffTexture");
 			Play.Run("frames 1");
-			Assert.Equal(1, Count("Flurry: logEvent(Menu_Start_Game_Button)"));
+			Assert.Equal(1, Play.Count("Flurry: logEvent(Menu_Start_Game_Button)"));
 		}
 
 		[Fact]
@@ -321,15 +321,10 @@ namespace Tests
 			Assert.False(CustomInput.IsMouseDown());
 		}
 
-		private static bool InMenu()
-		{
-			return Object.FindObjectsOfType(typeof(MainMenuController)).Length > 0;
-		}
-
 		private static void StartToMenu(string data, string content)
 		{
 			Play.Start(data: data, content: "file://" + content);
-			Play.Until(InMenu, 300);
+			Play.Until(Play.InMenu, 300);
 		}
 
 		// A copy of stubs/content whose assets.xml lists the given entries.
@@ -365,16 +360,6 @@ namespace Tests
 		private static string[] Saved()
 		{
 			return new[] { "currency.txt", "experience.txt", "experienceLastRecord.txt" }.Select(name => File.ReadAllText(Path.Combine(Play.DataPath, name)).Trim()).ToArray();
-		}
-
-		private static string[] Lines()
-		{
-			return Play.Output.Split('\n').Select(line => line.TrimEnd('\r')).ToArray();
-		}
-
-		private static int Count(string line)
-		{
-			return Lines().Count(l => l == line);
 		}
 
 		// Clicks the middle of the texture drawn in the last frame.
