@@ -229,13 +229,26 @@ namespace Tests
 			Assert.True(!settings.IsPaused && gui.CustomAnimator.speed == 1 && (bool)input.GetValue(gui.GesturesControllerCompenent));
 			Assert.True(master.position != still.Item1 && gui.GetRoundTimeRemaining() < still.Item2);
 			Assert.Equal((1, 1), (Play.Count("INFO: Pause recording video"), Play.Count("INFO: Resume recording video.")));
-			Play.Run("click 540 1100\nframes 20\nclick 108 108\nframes 2\nclick 396 1230\nframes 2");
+			settings.CurrentScore = 1000;
+			Play.Run("click 367 1803\nframes 2\nclick 540 1100\nframes 20\nclick 108 108\nframes 2\nclick 396 1230\nframes 2");
+			Assert.True(!settings.SlowMotionStarted && Time.timeScale == 1);
 			int score = (int)Math.Round(gui.ScoreControllerComponent.GetScore());
 			Assert.True(score > 0 && score == settings.PlayerExperienceLastRecord);
 			Assert.Equal((2, 1), (Play.Count("[scene] RoomScene loaded"), Play.Count("INFO: Stop recording video")));
 			Assert.True(!settings.IsPaused && !settings.IsStarted && settings.CurrentScore == 0 && Drew("ThreeTexture"));
 			Play.Run("frames 250\nclick 108 108\nframes 2\nclick 684 1230\nframes 2");
 			Assert.Equal(2, Play.Count("[scene] MainMenuScene loaded"));
+		}
+
+		// Job 18 with the torch: a restart during the fatality ends it; the next round burns, with no swipe hint.
+		[Fact]
+		public void RestartDuringTheTorchFatalityEndsIt()
+		{
+			SettingsController settings = Go(weapon: 4);
+			Play.Run("hold 540 1229 40\nclick 956 1803\nframes 2\nclick 108 108\nframes 2\nclick 396 1230\nframes 250");
+			Assert.True(settings.IsStarted && !settings.FatalityStarted && settings.ActiveWeapon == 4 && !Drew("SwipeRightTexture"));
+			Play.Run("hold 540 1229 40");
+			Assert.True(settings.FireDamage > 0 && Play.Find<BlowTorchController>().gameObject.activeSelf);
 		}
 
 		// Job 19: final fatality, coins, submitted score, blade, score count-up, then each button.

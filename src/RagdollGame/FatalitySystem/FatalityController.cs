@@ -215,6 +215,14 @@ namespace RagdollGame.FatalitySystem
             _settingsControllerComponent.SlowMotionActivated = false;
             _settingsControllerComponent.RapidHitsActivated = false;
             _settingsControllerComponent.FatalityActivated = false;
+
+            // Ends what is running, since the settings outlive the scene.
+            if (_isFatality)
+            {
+                DisableFatality();
+            }
+            NormalMotion();
+            NormalHits();
         }
 
         public void FinalFatality()
