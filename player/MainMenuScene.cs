@@ -3,6 +3,7 @@
 using System;
 using RagdollGame.GameCenterSystem;
 using RagdollGame.LoaderSystem;
+using RagdollGame.SoundSystem;
 using RagdollGame.UISystem;
 using UnityEngine;
 
@@ -58,6 +59,7 @@ namespace Player
 
 			GameObject menu = new GameObject("MainMenu");
 			menu.AddComponent<AudioSource>();
+			menu.AddComponent<SoundController>();
 			MainMenuController controller = Fill(menu.AddComponent<MainMenuController>(), MenuTexture);
 			controller.VictimsList = Array.ConvertAll(Victims, name => new MainMenuController.Victim { Name = name, FaceTexture = Texture(name + "Face", 256, 256) });
 			controller.RoomsList = Array.ConvertAll(roomNames, name => new MainMenuController.Room { Name = name, RoomTexture = Texture(name + " Picture", 512, 512) });

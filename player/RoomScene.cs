@@ -82,6 +82,7 @@ namespace Player
 			BezierPathManager fatalityPath = BezierPath("FatalityPath", victim.transform, new Vector3(0, 0.4f, 0.5f), new Vector3(0, 0.4f, 0));
 			GameObject scoreObject = Make("Score", victim.transform, Vector3.zero);
 			scoreObject.AddComponent<AudioSource>();
+			scoreObject.AddComponent<SoundController>();
 			Fill(scoreObject.AddComponent<HitSoundController>());
 			ScoreController score = scoreObject.AddComponent<ScoreController>();
 			score.BloodParticleSystem = Make("Blood", scoreObject.transform, Vector3.zero).AddComponent<ParticleSystem>();
@@ -96,6 +97,7 @@ namespace Player
 			Transform[] masterBones = Bones(master.transform, null);
 			GameObject ragdoll = Make("Ragdoll", master.transform, master.transform.position);
 			ragdoll.AddComponent<AudioSource>();
+			ragdoll.AddComponent<SoundController>();
 			RagdollControl_AF ragdollControl = ragdoll.AddComponent<RagdollControl_AF>();
 			ragdoll.AddComponent<AnimFollow_AF>();
 			Fill(ragdoll.AddComponent<GetupSoundController>());
@@ -119,6 +121,7 @@ namespace Player
 
 			GameObject damageObject = Make("VisualDamage", victim.transform, Vector3.zero);
 			damageObject.AddComponent<AudioSource>();
+			damageObject.AddComponent<SoundController>();
 			VisualDamageController damage = damageObject.AddComponent<VisualDamageController>();
 			foreach (string name in Victims)
 			{
@@ -149,6 +152,7 @@ namespace Player
 
 			GameObject guiObject = new GameObject("GameGUI");
 			guiObject.AddComponent<AudioSource>();
+			guiObject.AddComponent<SoundController>();
 			GameGUIController gui = Fill(guiObject.AddComponent<GameGUIController>(), RoomTexture);
 			gui.ScoreControllerComponent = score;
 			gui.GesturesControllerCompenent = gestures;

@@ -64,20 +64,15 @@ namespace Player
 			new GameObject("FlurryManager").AddComponent<FlurryManager>();
 		}
 
-		// GameCenterController, FacebookController and the music and sound switches, each with its
-		// AudioSource.
+		// GameCenterController, FacebookController and the music switch with its AudioSource; the
+		// sound switch sits on each object that plays effects.
 		private static (GameCenterController, FacebookController) BuildServices(string music)
 		{
 			GameCenterController gameCenter = new GameObject("GameCenterController").AddComponent<GameCenterController>();
 			FacebookController facebook = new GameObject("FacebookController").AddComponent<FacebookController>();
-			gameCenter.gameObject.AddComponent<AudioSource>();
-			facebook.gameObject.AddComponent<AudioSource>();
 			GameObject musicObject = new GameObject("MusicController");
 			musicObject.AddComponent<AudioSource>().clip = new AudioClip { name = music };
 			musicObject.AddComponent<MusicController>();
-			GameObject sound = new GameObject("SoundController");
-			sound.AddComponent<AudioSource>();
-			sound.AddComponent<SoundController>();
 			return (gameCenter, facebook);
 		}
 

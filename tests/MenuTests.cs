@@ -51,7 +51,7 @@ namespace Tests
 			Assert.Contains("label SETTINGS", Play.Screen());
 		}
 
-		// Job 5: each switch turns its setting and AudioSource off and on; the knob slides; back.
+		// Job 5: each switch turns its setting and AudioSource off and on, and with it the menu's effects; the knob slides; back.
 		[Fact]
 		public void SettingsSwitchesTurnMusicAndSoundsOffAndOn()
 		{
@@ -64,7 +64,9 @@ namespace Tests
 			Assert.False(Play.Settings.SoundsEnabled);
 			Assert.False(music.enabled);
 			Assert.False(sounds.enabled);
+			sounds.LastPlayed = null;
 			Play.Run("click 650 636\nframes 20");
+			Assert.Null(sounds.LastPlayed);
 			Assert.False(Play.Settings.MusicEnabled);
 			Assert.True(Drawn("switcherButtonTexture").x < knobX);
 			Assert.Contains("texture switcherOffTexture", Play.Screen());
@@ -73,6 +75,7 @@ namespace Tests
 			Assert.True(Play.Settings.MusicEnabled && Play.Settings.SoundsEnabled);
 			Assert.True(music.enabled && sounds.enabled);
 			Play.Run("frames 20\nclick 116 121\nframes 2");
+			Assert.Equal("ClickSound", sounds.LastPlayed?.name);
 			Assert.Contains("texture StartButtonOffTexture", Play.Screen());
 		}
 

@@ -124,8 +124,9 @@ namespace UnityEngine
 		public AudioClip clip;
 		public AudioClip LastPlayed;
 
-		public void Play() { LastPlayed = clip; }
-		public void PlayOneShot(AudioClip clip) { LastPlayed = clip; }
+		// A disabled source plays nothing.
+		public void Play() { if (enabled) LastPlayed = clip; }
+		public void PlayOneShot(AudioClip clip) { if (enabled) LastPlayed = clip; }
 	}
 
 	public class ParticleSystem : Component
