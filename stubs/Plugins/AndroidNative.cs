@@ -163,8 +163,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 {
 	private static readonly HashSet<string> _paidProducts = new HashSet<string>();
 
-	private readonly List<string> _products = new List<string>();
-
 	/// <summary>
 	/// Test hook: the product counts as bought; the inventory lists it and a purchase of it
 	/// answers paid.
@@ -189,8 +187,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
 	public void addProduct(string SKU)
 	{
-		if (!_products.Contains(SKU))
-			_products.Add(SKU);
 	}
 
 	public void loadStore(string base64EncodedPublicKey)

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static ConnectionTesterStatus ConnectionStatus = ConnectionTesterStatus.Error;
 		public static bool QuitRequested;
 		public static readonly List<Drawn> Drawn = new List<Drawn>();
-		public static readonly List<Exception> Exceptions = new List<Exception>();
 		public static Action<string> SceneLoaded = name => Console.WriteLine("[scene] " + name + " loaded");
 
 		public static void RegisterScene(string name, Action build) { Engine.Scenes[name] = build; }
@@ -79,7 +78,6 @@ namespace UnityEngine
 			Engine.LoadedScene = null;
 			Physics.Contacts.Clear();
 			Drawn.Clear();
-			Exceptions.Clear();
 			QuitRequested = false;
 			ConnectionStatus = ConnectionTesterStatus.Error;
 			Time.time = 0f;
@@ -174,7 +172,6 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Host.Exceptions.Add(e.InnerException);
 				Debug.LogException(e.InnerException);
 			}
 		}

@@ -106,9 +106,7 @@ namespace UnityEngine
 
 		public static void DrawTexture(Rect position, Texture image) { Draw("texture", position, Name(image)); }
 		public static void Label(Rect position, string text) { Draw("label", position, text); }
-		public static void Label(Rect position, string text, GUIStyle style) { Label(position, text); }
 		public static void Label(Rect position, Texture image) { Draw("texture", position, Name(image)); }
-		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, image); }
 		public static void Box(Rect position, string text) { Draw("box", position, text); }
 
 		// True when, this frame, button 0 went up inside the rect (GUI coordinates, origin top-left).
@@ -119,14 +117,6 @@ namespace UnityEngine
 		}
 
 		public static bool Button(Rect position, string text) { return Button(position, text, null); }
-
-		public static bool Button(Rect position, Texture image, GUIStyle style)
-		{
-			Draw("button", position, Name(image));
-			return Clicked(position);
-		}
-
-		public static bool Button(Rect position, Texture image) { return Button(position, image, null); }
 
 		private static bool Clicked(Rect position)
 		{

@@ -177,12 +177,14 @@ namespace UnityEngine
 		internal MonoBehaviour _owner;
 		internal object _waitingOn;
 		internal bool _done;
+		internal bool _failed;
 
 		internal bool IsWaiting()
 		{
 			switch (_waitingOn)
 			{
-				case Coroutine c: return !c._done;
+				// As in the engine, one that waits on a coroutine stopped by an error never resumes.
+				case Coroutine c: return !c._done || c._failed;
 				case AsyncOperation a: return !a.isDone;
 				default: return false;
 			}
@@ -203,9 +205,8 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				// As in the engine, an error stops only this coroutine.
-				_done = true;
-				Host.Exceptions.Add(e);
+				// As in the engine, an error stops this coroutine and those that wait on it.
+				_done = _failed = true;
 				Debug.LogException(e);
 				return;
 			}
