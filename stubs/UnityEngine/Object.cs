@@ -193,11 +193,13 @@ namespace UnityEngine
 		// Runs the routine up to its next yield; a yielded routine starts at once as a nested coroutine.
 		internal void Step()
 		{
+			// A coroutine stops with its behaviour's object, also while it waits.
+			_done |= _owner._destroyed || _owner._gameObject._destroyed;
 			if (_done || IsWaiting())
 				return;
 			try
 			{
-				if (_owner._destroyed || _owner._gameObject._destroyed || !_routine.MoveNext())
+				if (!_routine.MoveNext())
 				{
 					_done = true;
 					return;
