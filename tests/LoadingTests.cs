@@ -44,6 +44,17 @@ namespace Tests
 			Assert.True(internet.IsDone);
 		}
 
+		// Job 3: a StepTextures list shorter than StepAmount is reported, and the connection test still runs.
+		[Fact]
+		public void ShortStepTexturesAreReportedAndTheConnectionTestRuns()
+		{
+			Play.Start();
+			Play.Find<RagdollGame.UISystem.LoadingScreenController>().StepTextures.RemoveAt(0);
+			Host.Frame();
+			Assert.Contains("ERROR:Incorrect StepAmount value or StepTextures count. Values must be equal. {Loading}", Play.Output);
+			Assert.True(Play.Find<InternetController>().IsDone);
+		}
+
 		// Job 27: the log switches on the scene's interface, and the checkers' lookups.
 		[Fact]
 		public void LogSwitchesAndObjectCheckerLookups()

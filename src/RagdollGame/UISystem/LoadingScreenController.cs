@@ -81,9 +81,9 @@ namespace RagdollGame.UISystem
                 UIItem item = new UIItem();
                 __stepItems.Add(item);
                 
-                // StepTextures[i] is read for every index below StepAmount, so a list shorter than
-                // StepAmount throws here, before CheckResources can log the mismatch.
-                __stepItems[i].texture = StepTextures[i];
+                // A step with no texture in a shorter StepTextures list is left without one, so
+                // CheckResources below can log the mismatch.
+                __stepItems[i].texture = i < StepTextures.Count ? StepTextures[i] : null;
             }
             _transform = gameObject.transform;
             // Attaching the log interface comes before CheckResources so that its error is routed
