@@ -1616,8 +1616,9 @@ namespace RagdollGame.UISystem
 				}
 			}
 			
-			// Ready Screen
-			if (_screenId == ScreenID.READY) {
+			// Ready Screen. LOADING returns here at once while the scene loads, as the bundles are
+			// loaded, so play and back stay off once StartGame has disabled input.
+			if (_screenId == ScreenID.READY && !_isInputDisabled) {
 				Rect playButtonRect = new Rect(__center - __playButtonWidth/2, Screen.height - __playButtonHeight - __playButtonBottomHeightOffset, __playButtonWidth, __playButtonHeight);
 				if (CustomInput.IsMouseDown() && __backButtonRect.Contains(CustomInput.GetMouseInvertedPosition())) {
 					CustomGUITextures.BackButtonTexture = CustomGUITextures.BackButtonOnTexture;
