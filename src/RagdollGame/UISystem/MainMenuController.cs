@@ -189,6 +189,10 @@ namespace RagdollGame.UISystem
 		
 		private bool _deltaTimeUsed;
 		
+		// The loading spinner draws over screens whose animations take _deltaTimeUsed, so it has
+		// its own once-a-frame flag.
+		private bool _loadingAnimated;
+		
 		private float _loadingAngle;
 		
 		private float _currentMainMenuSawAngle;
@@ -863,6 +867,7 @@ namespace RagdollGame.UISystem
 			this._deltaTime = Time.deltaTime;
 			
 			this._deltaTimeUsed = false;
+			this._loadingAnimated = false;
 			
 			switch (_screenId) {
 			case ScreenID.MAIN_MENU:
@@ -886,7 +891,8 @@ namespace RagdollGame.UISystem
 		/// <summary>
 		/// OnGUI can run several times per frame, once for each GUI event. Drawing and input
 		/// detection happen here, but animation is advanced only in Update, and _deltaTimeUsed
-		/// keeps each animation from stepping more than once per frame.
+		/// (_loadingAnimated for the spinner) keeps each animation from stepping more than once
+		/// per frame.
 		/// </summary>
 		void OnGUI() {
 			UpdateGUISkins();
@@ -1417,6 +1423,10 @@ namespace RagdollGame.UISystem
 		}
 		
 		private void AnimateLoading() {
+			if (this._loadingAnimated) {
+				return;
+			}
+			this._loadingAnimated = true;
 			this._loadingAnimation.Animate(this._deltaTime);
 			this._loadingAngle = this._loadingAnimation.GetCurrentAngle();
 		}
