@@ -856,10 +856,15 @@ namespace RagdollGame.UISystem {
 						_bladeAnimationAnimation = null;
 					}
 				}
+				_deltaTimeUsed = true;
 			}
 		}
 		
 		private void AnimateLoading() {
+			if (_deltaTimeUsed) {
+				return;
+			}
+			_deltaTimeUsed = true;
 			_loadingAnimation.Animate(_deltaTime);
 			_loadingAngle = _loadingAnimation.GetCurrentAngle();
 		}
@@ -1025,7 +1030,6 @@ namespace RagdollGame.UISystem {
 						PlayButtonClickSound();
 						InviteManagerComponent.Invite();
 						_temporaryDisableInput = true;
-						PlayButtonClickSound();
 					}
 				}
 				if (_resultTimer >= _shareItemsDelay && _settingsControllerComponent.IsRecordingVideo) {
@@ -1064,7 +1068,8 @@ namespace RagdollGame.UISystem {
 		/// the full score.
 		/// </summary>
 		private void AnimateScore() {
-			if (_scoreAnimRemaining <= 0) {
+			// Called before AnimateBlade, which marks this frame's delta as used.
+			if (_scoreAnimRemaining <= 0 || _deltaTimeUsed) {
 				return;
 			}
 			_scoreAnimRemaining -= Time.deltaTime;
