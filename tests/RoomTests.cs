@@ -103,6 +103,11 @@ namespace Tests
 			Play.Run("click 540 300\nframes 20\nclick 956 1803\nframes 2");
 			Assert.Equal(experience, settings.PlayerExperience);
 			Assert.False(weapon.GetComponent<MeshRenderer>().enabled);
+			// A tap during a swing starts a whole new one, forward and back.
+			Play.Run("click 540 1100\nframes 5\nclick 450 1650\nframes 14");
+			Assert.True(swing.pathContainer.name == "HorizontalLeft" && weapon.GetComponent<MeshRenderer>().enabled);
+			Play.Run("frames 6");
+			Assert.False(weapon.GetComponent<MeshRenderer>().enabled);
 		}
 
 		// Job 15: the texture stage follows critical damage, halved in room 3; screams while it changes.

@@ -472,8 +472,8 @@ namespace RagdollGame.WeaponSystem
 		}
 		
 		/// <summary>
-		/// Kicking while a swing is running replaces the path and restarts, but the direction flag
-		/// and counter carry over.
+		/// Kicking while a swing is running replaces the path and restarts it going forward, with
+		/// the direction flag, counter and last position of a new swing.
 		/// </summary>
 		private void Kick (DirectionMode directionMode)
 		{
@@ -487,6 +487,9 @@ namespace RagdollGame.WeaponSystem
             
 			_weaponMeshRenderer.enabled = true;
 			_currentWeaponGameObject.GetComponent<SWS.bezierMove> ().StartMove ();
+			_forwardWeaponDirection = true;
+			_animationCounter = 0;
+			_lastDelta = _bezierMoveComponent.positionOnPath;
        
 			_isKicking = true;
 		}
