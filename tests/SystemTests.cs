@@ -302,6 +302,7 @@ namespace Tests
 			Assert.True(CustomInput.IsMouseUpOnThisFrame());
 			Assert.False(CustomInput.IsMouseDown());
 			Assert.Equal(new Vector2(500, 1420), CustomInput.GetMouseInvertedPosition());
+			Assert.Equal(new Vector2(500, 500), CustomInput.GetMousePosition());
 			Host.Frame();
 			Assert.False(CustomInput.IsMouseUpOnThisFrame());
 		}

@@ -105,9 +105,9 @@ namespace RagdollGame.InputSystem
 				}
 				else
 				{
-					// This cache holds the inverted Y from Update, so it differs from the
-					// unflipped live touch value above.
-					return _lastMousePosition;
+					// This cache holds the inverted Y from Update, so it is flipped back to match
+					// the live touch value above.
+					return new Vector2(_lastMousePosition.x, Screen.height - _lastMousePosition.y);
 				}
 			}
 			else
