@@ -331,7 +331,7 @@ namespace Tests
 			}
 		}
 
-		// Job 28: InputController's positions; GesturesController tracks a drag while its input is on.
+		// Job 28: InputController's positions and touch count; GesturesController tracks a drag while its input is on.
 		[Theory]
 		[InlineData(RuntimePlatform.LinuxPlayer)]
 		[InlineData(RuntimePlatform.Android)]
@@ -341,7 +341,7 @@ namespace Tests
 			InputController input = Play.Find<InputController>();
 			Pointer(300, 400, true);
 			Host.Frame();
-			Assert.Equal(new Vector3(300, 1520, 0), input.GetPrimaryPosition());
+			Assert.Equal((new Vector3(300, 1520, 0), 1), (input.GetPrimaryPosition(), input.GetTouchAmount()));
 			Pointer(300, 400, false);
 			Host.Frame();
 			Pointer(700, 900, false);

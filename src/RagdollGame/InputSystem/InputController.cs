@@ -19,8 +19,8 @@ namespace RagdollGame.InputSystem
 		private bool _touchSecondaryDetected;
 
 		/// <summary>
-		/// Only written by InputTouchUpdate, which Update never calls, so this stays at its last
-		/// value.
+		/// Only written by InputTouchUpdate when a touch or a mouse press is seen, so this keeps
+		/// its last value after the release.
 		/// </summary>
 		private int _touchAmount;
 
@@ -34,6 +34,7 @@ namespace RagdollGame.InputSystem
 		void Update()
 		{
 			InputPositionUpdate();
+			InputTouchUpdate();
 		}
 
 		public Vector3 GetPrimaryPosition()
