@@ -51,6 +51,7 @@ namespace UnityEngine
 		public static float time;
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return timeScale / 60f; } }
+		public static float unscaledDeltaTime { get { return 1f / 60f; } }
 	}
 
 	public static class Screen

@@ -173,6 +173,7 @@ namespace RagdollGame.FatalitySystem
             {
                 if (_isFatality)
                 {
+                    _isFatality = false;
                     DisableFatality();
                 }
 
@@ -350,6 +351,7 @@ namespace RagdollGame.FatalitySystem
                 GUI.Label(_fatalityTimerRect, _fatalityTimer.ToString("F"));
             }
             GUI.skin = null;
+            GUI.enabled = true;
         }
 
         private void InitGUIRects()
@@ -382,9 +384,9 @@ namespace RagdollGame.FatalitySystem
 
             if (!_settingsControllerComponent.IsPaused)
             {
-                // deltaTime is scaled by timeScale 0.5, so doubling keeps the countdown in real
-                // seconds.
-                _slowMotionTimer -= Time.deltaTime * 2.0f;
+                // The frame's unscaled time keeps the countdown in real seconds, also while the
+                // fatality sets the time scale back to 1 each frame.
+                _slowMotionTimer -= Time.unscaledDeltaTime;
             }
         }
 
@@ -397,8 +399,8 @@ namespace RagdollGame.FatalitySystem
         private void RapidHits()
         {
             _settingsControllerComponent.RapidHitsStarted = true;
-            // Rapid hits also counts in real seconds by compensating for slow motion's halved
-            // deltaTime.
+            // Rapid hits also counts in real seconds, in the frame's unscaled time while slow motion
+            // runs.
             if (!_settingsControllerComponent.SlowMotionStarted)
             {
                 if (!_settingsControllerComponent.IsPaused)
@@ -410,7 +412,7 @@ namespace RagdollGame.FatalitySystem
             {
                 if (!_settingsControllerComponent.IsPaused)
                 {
-                    _rapidHitsTimer -= Time.deltaTime * 2.0f;
+                    _rapidHitsTimer -= Time.unscaledDeltaTime;
                 }
             }
         }
