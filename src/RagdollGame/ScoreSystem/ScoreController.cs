@@ -175,9 +175,8 @@ namespace RagdollGame.ScoreSystem
                                 _bloodClonedParticleSystem = Instantiate(BloodParticleSystem, collision.contacts[i].point, Quaternion.LookRotation(-collision.contacts[i].normal)) as ParticleSystem;
                                 _bloodClonedParticleSystem.Play();
 
-                                // This destroys the ParticleSystem component after 5 seconds; the
-                                // cloned GameObject itself stays.
-                                Destroy(_bloodClonedParticleSystem, 5.0f);
+                                // This destroys the cloned GameObject after 5 seconds.
+                                Destroy(_bloodClonedParticleSystem.gameObject, 5.0f);
                             }
                             _isLastHitCritical = true;
                         }
