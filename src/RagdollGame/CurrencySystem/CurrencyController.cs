@@ -74,9 +74,9 @@ namespace RagdollGame.CurrencySystem
                 //in other case load it
                 StreamReader streamReader = new StreamReader(directory + fileName);
 
-                // int.Parse throws on an empty or non-numeric first line, and nothing here catches
-                // it.
-                value = int.Parse(streamReader.ReadLine());
+                // An empty or non-numeric first line reads as 0 coins, so the reader is closed and
+                // Start goes on.
+                int.TryParse(streamReader.ReadLine(), out value);
 
                 streamReader.Close();
             }

@@ -70,9 +70,9 @@ namespace RagdollGame.ExperienceSystem
         {
             Debug.Log("Read file.");
             StreamReader streamReader = new StreamReader(directory + fileName);
-            // Throws if the file is empty or not an integer, which stops Start before _isInited is
-            // set and disables saving.
-            value = Int32.Parse(streamReader.ReadLine());
+            // A file that is empty or not an integer reads as 0, so the reader is closed and Start
+            // goes on to set _isInited.
+            Int32.TryParse(streamReader.ReadLine(), out value);
             streamReader.Close();
         }
     }
