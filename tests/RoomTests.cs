@@ -395,10 +395,14 @@ namespace Tests
 			Assert.Equal((LightmapsMode.Dual, "far", "near"), Lightmap());
 
 			Play.Run("click 540 1335\nframes 2\nclick 540 1177\nframes 2\nclick 540 960\nframes 2\nclick 540 1200\nframes 30");
+			// The menu showed victim 0 before victim 2 was chosen: its fatality models are hidden again.
+			ModelLoaderController models = Play.Find<ModelLoaderController>();
+			foreach (var list in new[] { models.FatalityMasterModelList, models.FatalityRagdollModelList })
+				Assert.Equal(new[] { 2 }, Enumerable.Range(0, 6).Where(victim => list[victim].Body.activeSelf || list[victim].Head.activeSelf));
 			settings.GameplayDuration = 1;
 			LightmapSettings.lightmapsMode = LightmapsMode.NonDirectional;
 			Play.Run("click 540 1720\nframes 2");
-			ModelLoaderController models = Play.Find<ModelLoaderController>();
+			models = Play.Find<ModelLoaderController>();
 			foreach (var list in new[] { models.MasterModelList, models.RagdollModelList })
 				Assert.Equal(new[] { 2 }, Enumerable.Range(0, 6).Where(victim => list[victim].Body.activeSelf || list[victim].Head.activeSelf));
 			Assert.Equal(new[] { "Crowbar" }, Play.Find<WeaponLoaderController>().WeaponList.Where(weapon => weapon.activeSelf).Select(weapon => weapon.name));

@@ -62,8 +62,6 @@ namespace RagdollGame.LoaderSystem
 			RagdollModelList[victimId].Head.SetActive(true);
 			
 			
-			// Fatality lists are never hidden, so previous victims' fatality models stay active
-			// after switching.
 			FatalityMasterModelList[victimId].Body.SetActive(true);
 			FatalityMasterModelList[victimId].Head.SetActive(true);
 			
@@ -76,6 +74,17 @@ namespace RagdollGame.LoaderSystem
 			HideHead();
 
 			HideBody();
+
+			// The fatality lists are hidden here too, so a previous victim's fatality models do
+			// not stay active after switching.
+			foreach(List<ModelGroup> list in new[] { FatalityMasterModelList, FatalityRagdollModelList })
+			{
+				foreach(ModelGroup model in list)
+				{
+					model.Body.SetActive(false);
+					model.Head.SetActive(false);
+				}
+			}
 		}
 
 		/// <summary>
