@@ -290,7 +290,7 @@ namespace Tests
 		}
 
 		// Job 10's rule: back from READY marks both bundles for unloading; they unload, and
-		// choosing a weapon loads them again.
+		// choosing a weapon loads them again. One flag alone unloads its own bundle only.
 		[Fact]
 		public void BackFromReadyUnloadsTheBundles()
 		{
@@ -305,6 +305,10 @@ namespace Tests
 			Play.Run("click 540 450\nframes 10");
 			Assert.True(Play.Settings.IsRoomAssetLoaded && Play.Settings.IsLightmapAssetLoaded);
 			Assert.NotNull(GameObject.Find("room0(Clone)"));
+			Play.Settings.IsLightmapAssetUnload = true;
+			Play.Run("frames 1");
+			Assert.True(Play.Settings.IsRoomAssetLoaded && !Play.Settings.IsLightmapAssetLoaded);
+			Assert.True(GameObject.Find("room0(Clone)") && !GameObject.Find("lightmap0(Clone)"));
 		}
 	}
 }

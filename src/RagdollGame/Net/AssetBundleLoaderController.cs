@@ -87,9 +87,8 @@ namespace RagdollGame.Net
 		{
 			if(_isSettingsInited && (_settingsControllerComponent != null))
 			{
-				// Room unload takes priority; a lightmap unload in the same frame waits for the
-				// next frame.
-				if(_settingsControllerComponent.IsRoomAssetUnload)
+				// Each loader answers only the unload flag of its own type.
+				if(Type == AssetType.ROOM_TYPE && _settingsControllerComponent.IsRoomAssetUnload)
 				{
 					IsAssetBundleLoaded = false;
 
@@ -108,7 +107,7 @@ namespace RagdollGame.Net
 						Destroy(_instance);
 					}
 				}
-				else if(_settingsControllerComponent.IsLightmapAssetUnload)
+				else if(Type == AssetType.LIGHTMAP_TYPE && _settingsControllerComponent.IsLightmapAssetUnload)
 				{
 					IsAssetBundleLoaded = false;
 					
