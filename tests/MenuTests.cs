@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using RagdollGame.GameCenterSystem;
@@ -145,6 +146,21 @@ namespace Tests
 			Assert.Contains("[Debug]: LoadAssetBundle path = file://" + Play.DataPath + "/assets/lightmap1.unity3d", Play.Output);
 			Assert.NotNull(GameObject.Find("room1(Clone)"));
 			Assert.NotNull(GameObject.Find("lightmap1(Clone)"));
+		}
+
+		// Job 9 with the room bundle missing: loading waits, then loads it once the file is there.
+		[Fact]
+		public void AMissingBundleLoadsOnceItIsThere()
+		{
+			Menu();
+			string room = Path.Combine(Play.DataPath, "assets", "room0.unity3d");
+			File.Move(room, room + ".away");
+			Play.Run(ToReady);
+			Assert.Contains("texture LoadingBackground", Play.Screen());
+			File.Move(room + ".away", room);
+			Play.Run("frames 5");
+			Assert.Contains("label BUY BOOSTERS", Play.Screen());
+			Assert.NotNull(GameObject.Find("room0(Clone)"));
 		}
 
 		// Job 10: a booster, the record switch, and play loading RoomScene with the choices.

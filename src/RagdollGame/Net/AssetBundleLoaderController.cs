@@ -199,10 +199,20 @@ namespace RagdollGame.Net
 			
 			_assetBundle = www.assetBundle;
 			
-			// The asset inside the bundle must be named type plus id, like "room2".
-			AssetBundleRequest request = _assetBundle.LoadAsync(type + id.ToString(), typeof(GameObject));
+			// The asset inside the bundle must be named type plus id, like "room2". A missing or
+			// corrupt file gives no bundle.
+			AssetBundleRequest request = _assetBundle != null ? _assetBundle.LoadAsync(type + id.ToString(), typeof(GameObject)) : null;
 			
 			yield return request;
+			
+			// Without the bundle or its asset, the download is released and loading may start
+			// again on a later frame.
+			if(request == null || request.asset == null)
+			{
+				www.Dispose();
+				_isStartLoading = false;
+				yield break;
+			}
 			
 			_instance = Instantiate(request.asset);
 			
@@ -214,7 +224,7 @@ namespace RagdollGame.Net
 			
 			IsAssetBundleLoaded = true;
 
-			// Cleared only on success, so a failed load never lets loading start again.
+			// Cleared on success as after a failed load above, so loading can start again.
 			_isStartLoading = false;
 		}
 	}
