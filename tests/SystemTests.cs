@@ -51,6 +51,22 @@ namespace Tests
 			Assert.DoesNotContain("old", manifest);
 		}
 
+		// A failed download writes nothing: the local file and manifest stay for the next run.
+		[Theory]
+		[InlineData("update.xml")]
+		[InlineData("assets/assets.xml")]
+		[InlineData("assets/room0.unity3d")]
+		public void AFailedDownloadKeepsTheLocalFileAndManifestAndTheMenuLoads(string missing)
+		{
+			string content = Content("<asset id=\"room0\" time=\"2\" src=\"room0.unity3d\"/>");
+			File.Delete(Path.Combine(content, missing));
+			string data = Data("<asset id=\"room0\" time=\"1\" src=\"room0.unity3d\"/>");
+			File.WriteAllText(Path.Combine(data, "assets", "room0.unity3d"), "local room0");
+			StartToMenu(data, content);
+			Assert.Equal("local room0", File.ReadAllText(Path.Combine(data, "assets", "room0.unity3d")));
+			Assert.Contains("id=\"room0\" time=\"1\"", File.ReadAllText(Path.Combine(data, "assets", "assets.xml")));
+		}
+
 		[Fact]
 		public void SrcOutsideTheAssetsFolderIsRefusedAndLogged()
 		{

@@ -60,6 +60,7 @@ namespace UnityEngine
 
 		public bool isDone { get { return true; } }
 		public byte[] bytes { get { return _bytes; } }
+		public string error { get { return _error; } }
 		public AssetBundle assetBundle { get { return _error == null ? new AssetBundle(Encoding.UTF8.GetString(_bytes)) : null; } }
 
 		public void Dispose() { }

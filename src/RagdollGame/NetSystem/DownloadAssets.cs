@@ -29,6 +29,9 @@ namespace RagdollGame.NetSystem
         private string _updateNewFilePath = "/updateNew.xml";
         private string _rootPath = string.Empty;
         private string _currentFileName = string.Empty;
+        // Set by any download that fails: a manifest that failed is not read, and the server's
+        // asset manifest is not adopted.
+        private bool _isDownloadFailed = false;
         /// <summary>
         /// Added to LoadingProgress after every download attempt, so progress can pass 100 before
         /// Start sets it to exactly 100.
@@ -88,6 +91,12 @@ namespace RagdollGame.NetSystem
             }
 
             yield return  StartCoroutine (Download (updateURL, updateNewFilePath));
+
+            // Without the server's manifest the local files stay as they are and the menu loads.
+            if (_isDownloadFailed)
+            {
+                yield break;
+            }
 
             XmlDocument updatesNewDoc = new XmlDocument();
             updatesNewDoc.XmlResolver = null;
@@ -158,6 +167,11 @@ namespace RagdollGame.NetSystem
 
             yield return  StartCoroutine (Download (fileURL, newFilePath));
             
+            if (_isDownloadFailed)
+            {
+                yield break;
+            }
+
             XmlDocument assetBundleNewDoc = new XmlDocument();
             assetBundleNewDoc.XmlResolver = null;
             assetBundleNewDoc.Load (newFilePath);
@@ -201,8 +215,12 @@ namespace RagdollGame.NetSystem
             }
 
             // The server manifest replaces the local one even for entries skipped above, so those
-            // are not retried on the next run.
-            assetBundleNewDoc.Save(filePath);
+            // are not retried on the next run; after a failed download the local one stays, so the
+            // next run downloads again.
+            if (!_isDownloadFailed)
+            {
+                assetBundleNewDoc.Save(filePath);
+            }
             File.Delete (newFilePath);
 
             RagdollGame.DebugSystem.LogController.LogDebug("SynchronizeAssets - finished.", _transform);
@@ -210,7 +228,8 @@ namespace RagdollGame.NetSystem
         }
 
         /// <summary>
-        /// Fetches url and writes the response body to path, overwriting any existing file.
+        /// Fetches url and writes the response body to path, overwriting any existing file, unless
+        /// the request fails.
         /// </summary>
         private IEnumerator Download(string url, string path)
         {
@@ -221,13 +240,14 @@ namespace RagdollGame.NetSystem
 
             yield return www;
             
-            if (www.isDone)
+            if (www.isDone && string.IsNullOrEmpty(www.error))
             {
-                // Bytes are written whenever the request finishes, so an error response body may
-                // end up saved as the file.
+                // Bytes are written only when the request finishes without an error, so an error
+                // response body is never saved as the file.
                 File.WriteAllBytes(path, www.bytes);
             } else {
-                RagdollGame.DebugSystem.LogController.LogError("www is not done.", _transform);    
+                RagdollGame.DebugSystem.LogController.LogError("Download failed: " + www.error, _transform);    
+                _isDownloadFailed = true;
             }
             
             www.Dispose();
