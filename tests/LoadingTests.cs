@@ -11,13 +11,13 @@ namespace Tests
 		// Job 3: the loading screen runs the connection test once at start.
 		[Theory]
 		[InlineData(ConnectionTesterStatus.Error, true, false, "Problem determining NAT capabilities.")]
-		[InlineData(ConnectionTesterStatus.Undetermined, true, false, "Undetermined NAT capabilities.")]
+		[InlineData(ConnectionTesterStatus.Undetermined, false, false, "Undetermined NAT capabilities.")]
 		[InlineData(ConnectionTesterStatus.PublicIPIsConnectable, true, false, "Directly connectable public IP address.")]
 		[InlineData(ConnectionTesterStatus.PublicIPPortBlocked, false, false, "Testing if blocked public IP can be circumvented.")]
 		[InlineData(ConnectionTesterStatus.PublicIPNoServerStarted, false, false, "Public IP address but server not initialized, it must be started to check server accessibility. Restart connection test when ready.")]
 		[InlineData(ConnectionTesterStatus.LimitedNATPunchthroughSymmetric, true, true, "Limited NAT punchthrough capabilities. Cannot connect to all types of NAT servers. Running a server is will advised as not everyone can connect.")]
 		[InlineData(ConnectionTesterStatus.NATpunchthroughFullCone, true, true, "NAT punchthrough capable. Can connect to all servers and receive connections from all clients. Enabling NAT punchthrough functionality.")]
-		[InlineData(ConnectionTesterStatus.NATpunchthroughAddressRestrictedCone, false, false, "Test in progress...")]
+		[InlineData(ConnectionTesterStatus.NATpunchthroughAddressRestrictedCone, true, true, "NAT punchthrough capable. Can connect to all servers but not every client can connect to you. Enabling NAT punchthrough functionality.")]
 		public void ConnectionTestMapsEachStatus(ConnectionTesterStatus status, bool done, bool useNat, string message)
 		{
 			Play.Start(status: status);

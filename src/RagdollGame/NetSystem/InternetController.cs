@@ -41,11 +41,10 @@ namespace RagdollGame.NetSystem
                 IsDone = true;
                 break;
             
-            // Undetermined also sets IsDone, so a poll that hits the in-progress result stops the
-            // test early.
+            // Undetermined is the in-progress result: IsDone stays false, so polling goes on.
             case ConnectionTesterStatus.Undetermined:
                 TestMessage = "Undetermined NAT capabilities.";
-                IsDone = true;
+                IsDone = false;
                 break;
             
             case ConnectionTesterStatus.PublicIPIsConnectable:
@@ -94,8 +93,10 @@ namespace RagdollGame.NetSystem
                 IsDone = true;
                 break;
 
-            // Leaves every field unchanged, so IsDone stays false and polling continues.
             case ConnectionTesterStatus.NATpunchthroughAddressRestrictedCone:
+                TestMessage = "NAT punchthrough capable. Can connect to all servers but not every client can connect to you. Enabling NAT punchthrough functionality.";
+                UseNAT = true;
+                IsDone = true;
                 break;
 
             default:
