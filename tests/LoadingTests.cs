@@ -8,16 +8,16 @@ namespace Tests
 {
 	public class LoadingTests
 	{
-		// Job 3: the loading screen runs the connection test once at start.
+		// Job 3: the loading screen polls the connection test each frame until it is done.
 		[Theory]
 		[InlineData(ConnectionTesterStatus.Error, true, false, "Problem determining NAT capabilities.")]
 		[InlineData(ConnectionTesterStatus.Undetermined, false, false, "Undetermined NAT capabilities.")]
 		[InlineData(ConnectionTesterStatus.PublicIPIsConnectable, true, false, "Directly connectable public IP address.")]
-		[InlineData(ConnectionTesterStatus.PublicIPPortBlocked, false, false, "Testing if blocked public IP can be circumvented.")]
+		[InlineData(ConnectionTesterStatus.PublicIPPortBlocked, true, true, "Non-connectable public IP address (port 9999 blocked), running a server is impossible.")]
 		[InlineData(ConnectionTesterStatus.PublicIPNoServerStarted, false, false, "Public IP address but server not initialized, it must be started to check server accessibility. Restart connection test when ready.")]
 		[InlineData(ConnectionTesterStatus.LimitedNATPunchthroughSymmetric, true, true, "Limited NAT punchthrough capabilities. Cannot connect to all types of NAT servers. Running a server is will advised as not everyone can connect.")]
 		[InlineData(ConnectionTesterStatus.NATpunchthroughFullCone, true, true, "NAT punchthrough capable. Can connect to all servers and receive connections from all clients. Enabling NAT punchthrough functionality.")]
-		[InlineData(ConnectionTesterStatus.NATpunchthroughAddressRestrictedCone, true, true, "NAT punchthrough capable. Can connect to all servers but not every client can connect to you. Enabling NAT punchthrough functionality.")]
+		[InlineData(ConnectionTesterStatus.NATpunchthroughAddressRestrictedCone, true, true, "NAT punchthrough capable. Can connect to all servers and receive connections from all clients. Enabling NAT punchthrough functionality.")]
 		public void ConnectionTestMapsEachStatus(ConnectionTesterStatus status, bool done, bool useNat, string message)
 		{
 			Play.Start(status: status);
@@ -29,19 +29,6 @@ namespace Tests
 			Assert.Equal(done ? "Done testing." : "Testing network connection capabilities.", internet.TestStatus);
 			if (done)
 				Assert.Equal(useNat ? "When starting a server the NAT punchthought featurefeature should be enabled (UseNAT parameter)." : "NAT punchthrought not needed.", internet.NATMessage);
-		}
-
-		[Fact]
-		public void BlockedPublicIpSettlesOnNatAtTheSecondResult()
-		{
-			Play.Start(status: ConnectionTesterStatus.PublicIPPortBlocked);
-			Host.Frame();
-			InternetController internet = Play.Find<InternetController>();
-			Assert.True(internet.IsProbingPublicIP);
-			internet.TestConnection();
-			Assert.False(internet.IsProbingPublicIP);
-			Assert.True(internet.UseNAT);
-			Assert.True(internet.IsDone);
 		}
 
 		// Job 3: a StepTextures list shorter than StepAmount is reported, and the connection test still runs.

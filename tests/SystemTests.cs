@@ -103,7 +103,7 @@ namespace Tests
 		[Fact]
 		public void LoadingProgressShowsOnTheBarAndSumsStartConnectionAndDownload()
 		{
-			Play.Start(status: ConnectionTesterStatus.PublicIPPortBlocked);
+			Play.Start(status: ConnectionTesterStatus.Undetermined);
 			Play.Run("frames 3");
 			DownloadAssets download = Play.Find<DownloadAssets>();
 			LoadingScreenController loading = Play.Find<LoadingScreenController>();
@@ -115,8 +115,8 @@ namespace Tests
 			Assert.Contains("text " + seen + "%", screen);
 			Assert.Contains("image ProgressImage fill " + (seen / 100).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), screen);
 
-			// The blocked public IP settles on a second test; its 10 is added once.
-			Play.Find<InternetController>().TestConnection();
+			// The test in progress is polled until its result comes; its 10 is added once.
+			Host.ConnectionStatus = ConnectionTesterStatus.PublicIPIsConnectable;
 			for (int i = 0; i < 2; i++)
 			{
 				seen = download.LoadingProgress;

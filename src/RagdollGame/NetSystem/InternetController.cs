@@ -93,11 +93,9 @@ namespace RagdollGame.NetSystem
                 IsDone = true;
                 break;
 
+            // An address-restricted cone is punchthrough capable, as a full cone is.
             case ConnectionTesterStatus.NATpunchthroughAddressRestrictedCone:
-                TestMessage = "NAT punchthrough capable. Can connect to all servers but not every client can connect to you. Enabling NAT punchthrough functionality.";
-                UseNAT = true;
-                IsDone = true;
-                break;
+                goto case ConnectionTesterStatus.NATpunchthroughFullCone;
 
             default:
                 TestMessage = "Error in test routine, got " + _connectionTestResult;

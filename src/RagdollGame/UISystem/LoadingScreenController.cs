@@ -98,6 +98,11 @@ namespace RagdollGame.UISystem
 
         void Update()
         {
+            // The connection test is polled each frame until it reaches a final result.
+            if (!InternetControllerComponent.IsDone)
+            {
+                InternetControllerComponent.TestConnection();
+            }
             // The connection bonus of 10 is added once; _connectionTested stops it repeating on
             // later frames.
             if (!_connectionTested && InternetControllerComponent.IsDone)
