@@ -130,11 +130,11 @@ namespace RagdollGame.UISystem {
 		
 		private TranslateAnimation _pauseSoundsOffAnimation;
 		
-		private TranslateAnimation _bladeAnimationAnimation;
+		private TranslateAnimation _bladeAnimation;
 		
-		private TranslateAnimation _bladeAnimationOnAnimation;
+		private TranslateAnimation _bladeOnAnimation;
 		
-		private TranslateAnimation _bladeAnimationOffAnimation;
+		private TranslateAnimation _bladeOffAnimation;
 		
 		private RotateAnimation _loadingAnimation = new RotateAnimation(0, 360, 5, true);
 
@@ -178,15 +178,15 @@ namespace RagdollGame.UISystem {
 		
 		private bool _isStopedVideoRecording;
 		
-		private bool trigger;
+		private bool _isBladeAnimationStarted;
 		
-		private bool trigger1;
+		private bool _isWatchVideoButtonSoundPlayed;
 		
-		private bool trigger2;
+		private bool _isRestartButtonSoundPlayed;
 		
-		private bool trigger3;
+		private bool _isHomeButtonSoundPlayed;
 		
-		private bool trigger4;
+		private bool _isHeadExplosionSoundPlayed;
 		
 		#region CachedProperties
 		private string _timerText = "00:30";
@@ -529,9 +529,9 @@ namespace RagdollGame.UISystem {
 			// The blade slides from one blade height down to the top edge over half a second; the
 			// rect starts at the end position so a blade drawn without animation sits in its final
 			// place.
-			_bladeAnimationOnAnimation = new TranslateAnimation(new Vector2(0, __bladeHeight), new Vector2(0, 0), 0.5f, false);
-			__bladeTextureRect = new Rect(_bladeAnimationOnAnimation.GetEndingPosition().x,
-				_bladeAnimationOnAnimation.GetEndingPosition().y, __bladeWidth, __bladeHeight);
+			_bladeOnAnimation = new TranslateAnimation(new Vector2(0, __bladeHeight), new Vector2(0, 0), 0.5f, false);
+			__bladeTextureRect = new Rect(_bladeOnAnimation.GetEndingPosition().x,
+				_bladeOnAnimation.GetEndingPosition().y, __bladeWidth, __bladeHeight);
 			
 			__scoreTitleLabelRect = new Rect(__center - __scoreWidth / 2, __scoreHeightOffset, __scoreWidth, __scoreHeight);
 			__scoreValueLabelRect = new Rect(__center - __scoreValueWidth / 2, 
@@ -631,10 +631,10 @@ namespace RagdollGame.UISystem {
 			
 			#region Blade&Score
 			if (_resultTimer >= _bladeDelay) {
-				if (!trigger) {
+				if (!_isBladeAnimationStarted) {
 					_settingsControllerComponent.IsHeadExploded = true;
 					OnAnimateBlade();
-					trigger = true;
+					_isBladeAnimationStarted = true;
 				}
 				
 				// The blade texture is drawn rotated 180 degrees about its own centre; the second
@@ -846,14 +846,14 @@ namespace RagdollGame.UISystem {
 		
 		private void AnimateBlade() {
 			if (!_deltaTimeUsed) {
-				if (_bladeAnimationAnimation != null) {
-					if (_bladeAnimationAnimation.IsRunning()) {
-						_bladeAnimationAnimation.Animate(_deltaTime);
-						Vector2 currentPosition = _bladeAnimationAnimation.GetCurrentPosition();
+				if (_bladeAnimation != null) {
+					if (_bladeAnimation.IsRunning()) {
+						_bladeAnimation.Animate(_deltaTime);
+						Vector2 currentPosition = _bladeAnimation.GetCurrentPosition();
 						__bladeTextureRect.x = currentPosition.x;
 						__bladeTextureRect.y = currentPosition.y;
 					} else {
-						_bladeAnimationAnimation = null;
+						_bladeAnimation = null;
 					}
 				}
 				_deltaTimeUsed = true;
@@ -871,14 +871,14 @@ namespace RagdollGame.UISystem {
 		
 		/// <summary>
 		/// Ignored while a blade animation is already set; once finished and cleared it could start
-		/// again, so the caller guards it with a trigger.
+		/// again, so the caller guards it with _isBladeAnimationStarted.
 		/// </summary>
 		private void OnAnimateBlade() {
-			if (_bladeAnimationAnimation != null) {
+			if (_bladeAnimation != null) {
 				return;
 			}
-			_bladeAnimationAnimation = _bladeAnimationOnAnimation;
-			_bladeAnimationAnimation.Init();
+			_bladeAnimation = _bladeOnAnimation;
+			_bladeAnimation.Init();
 		}
 		
 		private void OnPauseMusicButton() {
@@ -978,14 +978,14 @@ namespace RagdollGame.UISystem {
 			// The head explosion sound plays once when the results screen first handles input, and
 			// each navigation button plays its appear sound once when its delay is reached.
 			if (_screenId == ScreenID.RESULTS) {
-				if (!trigger4) {
+				if (!_isHeadExplosionSoundPlayed) {
 					HeadExplosionSound();
-					trigger4 = true;
+					_isHeadExplosionSoundPlayed = true;
 				}
 				if (_resultTimer >= _watchVideoButtonDelay) {
-					if (!trigger1) {
+					if (!_isWatchVideoButtonSoundPlayed) {
 						PlayGurgleSound();
-						trigger1 = true;
+						_isWatchVideoButtonSoundPlayed = true;
 					}
 					if (AnimateButton(ref CustomGUITextures.WatchVideoTexture, CustomGUITextures.WatchVideoOnTexture, CustomGUITextures.WatchVideoOffTexture, __watchVideoButtonRect)) {
                         FlurryManager.LogEvent(FlurryManager.EventList.Room_ID_WatchVideos_Button.ToString(), _settingsControllerComponent.ActiveRoom.ToString());
@@ -995,9 +995,9 @@ namespace RagdollGame.UISystem {
 					}
 				}
 				if (_resultTimer >= _restartButtonDelay) {
-					if (!trigger2) {
+					if (!_isRestartButtonSoundPlayed) {
 						PlayGurgleSound();
-						trigger2 = true;
+						_isRestartButtonSoundPlayed = true;
 					}
 					if (AnimateButton(ref CustomGUITextures.RestartTexture, CustomGUITextures.RestartOnTexture, CustomGUITextures.RestartOffTexture, __restartGameButtonRect)) {
                         FlurryManager.LogEvent(FlurryManager.EventList.Room_ID_Restart_Button.ToString(), _settingsControllerComponent.ActiveRoom.ToString());
@@ -1007,9 +1007,9 @@ namespace RagdollGame.UISystem {
 					}
 				}
 				if (_resultTimer >= _homeButtonDelay) {
-					if (!trigger3) {
+					if (!_isHomeButtonSoundPlayed) {
 						PlayGurgleSound();
-						trigger3 = true;
+						_isHomeButtonSoundPlayed = true;
 					}
 					if (AnimateButton(ref CustomGUITextures.HomeTexture, CustomGUITextures.HomeOnTexture, CustomGUITextures.HomeOffTexture, __homeButtonRect)) {
                         FlurryManager.LogEvent(FlurryManager.EventList.Room_ID_Home_Button.ToString(), _settingsControllerComponent.ActiveRoom.ToString());
