@@ -116,7 +116,7 @@ namespace RagdollGame.LoaderSystem
 			}
 		}
 
-		private void LoadCustomSystem(ref GameObject instance, int id, string prefix, string postfix, ref bool trigger, SettingsController.InitTransform initTransform)
+		private void LoadCustomSystem(ref GameObject instance, int id, string prefix, string postfix, ref bool isLoaded, SettingsController.InitTransform initTransform)
 		{
 			Unload(ref instance);
 
@@ -130,7 +130,7 @@ namespace RagdollGame.LoaderSystem
 			instance.transform.position = initTransform.Position;
 			instance.transform.rotation = initTransform.Rotation;
 
-			trigger = true;
+			isLoaded = true;
 		}
 
 		private List<GameObject> FindGameObjectsByLayer(int layer)
@@ -157,12 +157,12 @@ namespace RagdollGame.LoaderSystem
 
 		private void InstantiateProBuilderObjects()
 		{
-			List<GameObject> _proBuilderObjectsCollider = FindGameObjectsByLayer(9);
-			List<GameObject> _proBuilderObjectsNoCollider = FindGameObjectsByLayer(13);
+			List<GameObject> proBuilderObjectsCollider = FindGameObjectsByLayer(9);
+			List<GameObject> proBuilderObjectsNoCollider = FindGameObjectsByLayer(13);
 
-			if(_proBuilderObjectsCollider != null)
+			if(proBuilderObjectsCollider != null)
 			{
-				foreach(GameObject gameObject_ in _proBuilderObjectsCollider)
+				foreach(GameObject gameObject_ in proBuilderObjectsCollider)
 				{
 					pb_Object pbObjectComponent = gameObject_.GetComponent<pb_Object>();
 					
@@ -172,9 +172,9 @@ namespace RagdollGame.LoaderSystem
 				}
 			}
 			
-			if(_proBuilderObjectsNoCollider != null)
+			if(proBuilderObjectsNoCollider != null)
 			{
-				foreach(GameObject gameObject_ in _proBuilderObjectsNoCollider)
+				foreach(GameObject gameObject_ in proBuilderObjectsNoCollider)
 				{
 					pb_Object pbObjectComponent = gameObject_.GetComponent<pb_Object>();
 					

@@ -76,7 +76,7 @@ namespace RagdollGame.WeaponSystem
 		private bool _isLeftSwiped;
 		private bool _isRightSwiped;
 		
-		bool trigger = false;
+		bool _isWeaponTransformReset = false;
 		
 		private void Start ()
 		{
@@ -136,15 +136,15 @@ namespace RagdollGame.WeaponSystem
 				// Fix for weapon rotation missing.
 				if (_forwardWeaponDirection && _lastDelta == -1)
 				{
-					if (!trigger)
+					if (!_isWeaponTransformReset)
 					{
-						trigger = true;
+						_isWeaponTransformReset = true;
 						ResetWeaponTransform();
 					}
 				}
 				else
 				{
-					trigger = false;
+					_isWeaponTransformReset = false;
 				}
 			}
 			else
