@@ -85,7 +85,7 @@ namespace RagdollGame.CurrencySystem
 		/// <summary>
 		/// File.Create truncates, so the file always holds only the current coin value.
 		/// </summary>
-		private IEnumerator SaveExperience(int value, string directory, string fileName)
+		private IEnumerator SaveCurrency(int value, string directory, string fileName)
 		{
 			//create file
 			StreamWriter streamWriter = new StreamWriter(File.Create(directory + fileName));
@@ -104,7 +104,7 @@ namespace RagdollGame.CurrencySystem
         {
 			if(_isInited)
 			{
-				yield return StartCoroutine(SaveExperience(_settingsControllerComponent.PlayerCoins, _fileDirectory, _fileName));
+				yield return StartCoroutine(SaveCurrency(_settingsControllerComponent.PlayerCoins, _fileDirectory, _fileName));
 			}
         }
     }

@@ -57,9 +57,9 @@ namespace RagdollGame.DebugSystem
         {
             Debug.LogError("ERROR:" + message + " {" + context.name + "}", context);
         }
-        public static void LogException(Exception exception, UnityEngine.Object content)
+        public static void LogException(Exception exception, UnityEngine.Object context)
         {
-            Debug.LogException(exception, content);
+            Debug.LogException(exception, context);
         }
         public static void LogDebug(string message, UnityEngine.Object context)
         {
