@@ -917,7 +917,7 @@ namespace RagdollGame.UISystem
 				DrawSettings();
 				break;
 			case ScreenID.LOADING:
-				DrawLoading2();
+				DrawLoadingScreen();
 				break;
 			}
 			
@@ -934,12 +934,12 @@ namespace RagdollGame.UISystem
 		/// once. It is cleared again when both assets report loaded, so the next visit to LOADING
 		/// raises them again.
 		/// </summary>
-		bool _drawLoading2Inited = false;
-		void DrawLoading2() {
-			if (!_drawLoading2Inited) {
+		bool _isLoadingScreenInited = false;
+		void DrawLoadingScreen() {
+			if (!_isLoadingScreenInited) {
 				_settingsControllerComponent.IsRoomAssetAllowLoading = true;
 				_settingsControllerComponent.IsLightmapAssetAllowLoading = true;
-				_drawLoading2Inited = true;
+				_isLoadingScreenInited = true;
 			}
 			
 			GUI.DrawTexture(new Rect(0, 0, __width, __height), CustomGUITextures.LoadingBackground);
@@ -950,7 +950,7 @@ namespace RagdollGame.UISystem
 			if (_settingsControllerComponent.IsLightmapAssetLoaded && _settingsControllerComponent.IsRoomAssetLoaded) {
 				_settingsControllerComponent.IsRoomAssetAllowLoading = false;
 				_settingsControllerComponent.IsLightmapAssetAllowLoading = false;
-				_drawLoading2Inited = false;
+				_isLoadingScreenInited = false;
 				NavigateTo (ScreenID.READY);
 			}
 		}
@@ -1176,8 +1176,6 @@ namespace RagdollGame.UISystem
 			float currentRoomCellPosition = _currentRoomCellPosition.x;
 			
 			for (int i = 0; i != RoomsList.Length; i++) {
-				string str = RoomsList[i].Name;
-				
 				// A room without a texture falls back to a plain box with its name.
 				if (RoomsList[i].RoomTexture != null) {
 					_roomListTextureMultipler = 0.9f;
@@ -1197,12 +1195,12 @@ namespace RagdollGame.UISystem
 					GUI.Label(new Rect(currentRoomCellPosition + i*Screen.width + Screen.width / 2 - labelWidth / 2, Screen.height / 2 + height / 2 - labelHeight, labelWidth, labelHeight), RoomsList[i].Name);
 					GUI.skin = null;
 				} else {
-					GUI.Box(new Rect(currentRoomCellPosition + i*Screen.width + _customGUILayout.roomCellOffset, _customGUILayout.centerTopBarHeight + _customGUILayout.roomCellOffset, _customGUILayout.roomCellWidth, _customGUILayout.roomCellHeight), str);
+					GUI.Box(new Rect(currentRoomCellPosition + i*Screen.width + _customGUILayout.roomCellOffset, _customGUILayout.centerTopBarHeight + _customGUILayout.roomCellOffset, _customGUILayout.roomCellWidth, _customGUILayout.roomCellHeight), RoomsList[i].Name);
 				}
 			}
 			
 			float arrowWidthOffset = __width * 0.05f;
-			float arrowHeight = (float)(arrowWidthOffset / ((float)CustomGUITextures.ArrowRightTexture.width / (float)CustomGUITextures.ArrowRightTexture.height));
+			float arrowHeight = arrowWidthOffset / ((float)CustomGUITextures.ArrowRightTexture.width / (float)CustomGUITextures.ArrowRightTexture.height);
 			
 			// Arrows appear only where there is a room to move to. Each hit zone is three
 			// arrow-widths wide and half the screen tall.
@@ -1210,13 +1208,13 @@ namespace RagdollGame.UISystem
 				if (GUI.Button(new Rect(0, __height / 2f - __height / 4f, arrowWidthOffset * 3, __height / 2f), "", GUIStyle.none)) {
 					SwipeRight();
 				}
-				GUI.DrawTexture(new Rect(arrowWidthOffset, __height / 2f - (float)((float)arrowWidthOffset / ((float)CustomGUITextures.ArrowRightTexture.width / (float)CustomGUITextures.ArrowRightTexture.height))/2, arrowWidthOffset, arrowHeight), CustomGUITextures.ArrowLeftTexture);
+				GUI.DrawTexture(new Rect(arrowWidthOffset, __height / 2f - arrowHeight/2, arrowWidthOffset, arrowHeight), CustomGUITextures.ArrowLeftTexture);
 			}
 			if (_roomIndex < RoomsList.Length-1) {
 				if (GUI.Button(new Rect(__width - arrowWidthOffset*3, __height / 2f - __height / 4f, arrowWidthOffset * 3, __height / 2f), "", GUIStyle.none)) {
 					SwipeLeft();
 				}
-				GUI.DrawTexture(new Rect(__width - arrowWidthOffset*2, __height / 2f - (float)((float)arrowWidthOffset / ((float)CustomGUITextures.ArrowRightTexture.width / (float)CustomGUITextures.ArrowRightTexture.height))/2, arrowWidthOffset, arrowHeight), CustomGUITextures.ArrowRightTexture);
+				GUI.DrawTexture(new Rect(__width - arrowWidthOffset*2, __height / 2f - arrowHeight/2, arrowWidthOffset, arrowHeight), CustomGUITextures.ArrowRightTexture);
 			}
 			
 			GUI.DrawTexture(new Rect(0, Screen.height - _customGUILayout.topBarHeight, _customGUILayout.topBarCellWidth, _customGUILayout.topBarHeight), CustomGUITextures.VictimOffButton);
