@@ -491,7 +491,7 @@ namespace RagdollGame.FatalitySystem
         {
             // Integer truncation after scaling, e.g. score 333 at 0.2 gives 66, minus the points
             // already spent.
-            _settingsControllerComponent.FatalityValue = (int)((float)_settingsControllerComponent.CurrentScore * coefficent) - _fatalityValueDelta;
+            _settingsControllerComponent.FatalityValue = (int)(_settingsControllerComponent.CurrentScore * coefficent) - _fatalityValueDelta;
         }
 
         private void UpdateProgressBar()

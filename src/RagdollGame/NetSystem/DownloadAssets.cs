@@ -267,22 +267,20 @@ namespace RagdollGame.NetSystem
                 return true;
             }
 
-            bool isChangeNode = true;
-
-            string nameAttributeValue = selectedNode.Attributes["id"].Value;
+            string idAttributeValue = selectedNode.Attributes["id"].Value;
             int timeAttributeValue = Convert.ToInt32(selectedNode.Attributes["time"].Value);
             foreach (XmlNode node in nodes)
             {
-                string otherNameAttributeValue =  node.Attributes["id"].Value;
-                int otherTimerAttributeValue = Convert.ToInt32(node.Attributes["time"].Value);
+                string otherIdAttributeValue =  node.Attributes["id"].Value;
+                int otherTimeAttributeValue = Convert.ToInt32(node.Attributes["time"].Value);
                 // Example: local time 5, server time 7 gives 5 <= 7, so the node is unchanged in
                 // this direction; the reverse call, 7 <= 5, reports it changed.
-                if (nameAttributeValue == otherNameAttributeValue && timeAttributeValue <= otherTimerAttributeValue)
+                if (idAttributeValue == otherIdAttributeValue && timeAttributeValue <= otherTimeAttributeValue)
                 {
                     return false;
                 }
             }
-            return isChangeNode;
+            return true;
         }
 
         /// <summary>
