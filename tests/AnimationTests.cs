@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Job 29: the GUI animations, as their comments say.
+	// The GUI animations, as their comments say.
 	public class AnimationTests
 	{
 		[Fact]

@@ -8,7 +8,7 @@ namespace Tests
 {
 	public class LoadingTests
 	{
-		// Job 3: the loading screen polls the connection test each frame until it is done.
+		// The loading screen polls the connection test each frame until it is done.
 		[Theory]
 		[InlineData(ConnectionTesterStatus.Error, true, false, "Problem determining NAT capabilities.")]
 		[InlineData(ConnectionTesterStatus.Undetermined, false, false, "Undetermined NAT capabilities.")]
@@ -31,7 +31,7 @@ namespace Tests
 				Assert.Equal(useNat ? "When starting a server the NAT punchthought featurefeature should be enabled (UseNAT parameter)." : "NAT punchthrought not needed.", internet.NATMessage);
 		}
 
-		// Job 3: a StepTextures list shorter than StepAmount is reported, and the connection test still runs.
+		// A StepTextures list shorter than StepAmount is reported, and the connection test still runs.
 		[Fact]
 		public void ShortStepTexturesAreReportedAndTheConnectionTestRuns()
 		{
@@ -42,7 +42,7 @@ namespace Tests
 			Assert.True(Play.Find<InternetController>().IsDone);
 		}
 
-		// Job 27: the log switches on the scene's interface, and the checkers' lookups.
+		// The log switches on the scene's interface, and the checkers' lookups.
 		[Fact]
 		public void LogSwitchesAndObjectCheckerLookups()
 		{

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Jobs 4-12: the main menu, through MainMenuScene as the start program builds it.
+	// The main menu, through MainMenuScene as the start program builds it.
 	public class MenuTests
 	{
 		private const string ToReady = "click 540 1335\nframes 2\nclick 540 450\nframes 2\nclick 540 960\nframes 2\nclick 540 450\nframes 30";
@@ -27,7 +27,7 @@ namespace Tests
 			return Host.Drawn.First(d => d.What == what).Rect;
 		}
 
-		// Job 4: the four buttons, the press highlight, start and settings; the saw and blade move.
+		// The four buttons, the press highlight, start and settings; the saw and blade move.
 		[Fact]
 		public void MainMenuButtonsNavigateAndTheSawAndBladeAnimate()
 		{
@@ -52,7 +52,7 @@ namespace Tests
 			Assert.Contains("label SETTINGS", Play.Screen());
 		}
 
-		// Job 5: each switch turns its setting and AudioSource off and on, and with it the menu's effects; the knob slides; back.
+		// Each switch turns its setting and AudioSource off and on, and with it the menu's effects; the knob slides; back.
 		[Fact]
 		public void SettingsSwitchesTurnMusicAndSoundsOffAndOn()
 		{
@@ -80,7 +80,7 @@ namespace Tests
 			Assert.Contains("texture StartButtonOffTexture", Play.Screen());
 		}
 
-		// Job 6: tap a victim, scroll to the last one, back to the main menu.
+		// Tap a victim, scroll to the last one, back to the main menu.
 		[Fact]
 		public void SelectVictimChoosesScrollsAndGoesBack()
 		{
@@ -96,7 +96,7 @@ namespace Tests
 			Assert.Contains("texture StartButtonOffTexture", Play.Screen());
 		}
 
-		// Job 7: the arrows and a swipe move between rooms; a tap chooses; back.
+		// The arrows and a swipe move between rooms; a tap chooses; back.
 		[Fact]
 		public void SelectRoomSwipesAndArrowsThenTapChooses()
 		{
@@ -114,7 +114,7 @@ namespace Tests
 			Assert.Contains("label Angelina", Play.Screen());
 		}
 
-		// Job 8: price badges on the locked weapons; scroll; tap chooses; back.
+		// Price badges on the locked weapons; scroll; tap chooses; back.
 		[Fact]
 		public void SelectWeaponShowsPriceBadgesScrollsAndChooses()
 		{
@@ -132,7 +132,7 @@ namespace Tests
 			Assert.Equal(3, Play.Settings.ActiveWeapon);
 		}
 
-		// Job 9: choosing a weapon loads the chosen room's room and lightmap bundles, then READY.
+		// Choosing a weapon loads the chosen room's room and lightmap bundles, then READY.
 		[Fact]
 		public void ChoosingAWeaponLoadsTheRoomAndLightmapBundlesThenReady()
 		{
@@ -148,7 +148,7 @@ namespace Tests
 			Assert.NotNull(GameObject.Find("lightmap1(Clone)"));
 		}
 
-		// Job 9 with the room bundle missing: loading waits, then loads it once the file is there.
+		// With the room bundle missing, loading waits, then loads it once the file is there.
 		[Fact]
 		public void AMissingBundleLoadsOnceItIsThere()
 		{
@@ -163,7 +163,7 @@ namespace Tests
 			Assert.NotNull(GameObject.Find("room0(Clone)"));
 		}
 
-		// Job 10: a booster, the record switch, and play loading RoomScene with the choices.
+		// A booster, the record switch, and play loading RoomScene with the choices.
 		[Fact]
 		public void ReadyBuysABoosterRecordsAndPlays()
 		{
@@ -180,7 +180,7 @@ namespace Tests
 			Assert.True(Play.Settings.SlowMotionActivated);
 		}
 
-		// Job 11: coins and score on the top bar, grouped in threes, zero shown as 0.
+		// Coins and score on the top bar, grouped in threes, zero shown as 0.
 		[Fact]
 		public void TopBarGroupsCoinsAndScoreInThrees()
 		{
@@ -199,7 +199,7 @@ namespace Tests
 			}
 		}
 
-		// Job 12: leaderboards, and invite: login, then app request, one step a frame.
+		// Leaderboards, and invite: login, then app request, one step a frame.
 		[Fact]
 		public void LeaderboardsShowAndInviteLogsInThenRequests()
 		{
@@ -215,7 +215,7 @@ namespace Tests
 			Assert.Contains("\"message\":\"Come and Play This Game!\"", Play.Output);
 		}
 
-		// Job 10's rule: each booster costs 50 coins, refunds 50 when switched off, and cannot be
+		// Each booster costs 50 coins, refunds 50 when switched off, and cannot be
 		// bought with fewer than 50.
 		[Theory]
 		[InlineData("540 475", nameof(SettingsController.RapidHitsActivated))]
@@ -238,7 +238,7 @@ namespace Tests
 			Assert.False((bool)on.GetValue(Play.Settings));
 		}
 
-		// Jobs 6-8's rule: a locked item starts a purchase (a victim's only on Android); answered
+		// A locked item starts a purchase (a victim's only on Android); answered
 		// unpaid it stays locked, answered paid it unlocks and a second tap chooses it.
 		[Theory]
 		[InlineData(RuntimePlatform.Android, "victim_rony_tomo", false)]
@@ -279,7 +279,7 @@ namespace Tests
 			}
 		}
 
-		// Job 12's rule: a login error or cancel ends the flow with no request; a later Invite
+		// A login error or cancel ends the flow with no request; a later Invite
 		// starts again from login.
 		[Theory]
 		[InlineData(true)]
@@ -305,7 +305,7 @@ namespace Tests
 			Assert.Contains("{\"request\":", Play.Output);
 		}
 
-		// Job 10's rule: back from READY marks both bundles for unloading; they unload, and
+		// Back from READY marks both bundles for unloading; they unload, and
 		// choosing a weapon loads them again. One flag alone unloads its own bundle only.
 		[Fact]
 		public void BackFromReadyUnloadsTheBundles()

@@ -20,7 +20,7 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-	// Jobs 13-21, 28 (input), 30 and 31 through RoomScene, reached as a player does; then their rules.
+	// The round and its parts through RoomScene, reached as a player does; then their rules.
 	public class RoomTests
 	{
 		private const string Record = "click 810 1483\nframes 20\n";
@@ -52,7 +52,7 @@ namespace Tests
 		private static GameObject Weapon(int id) => Play.Find<WeaponLoaderController>().WeaponList[id];
 		private static void Pointer(float x, float y, bool down) => Host.SetPointer(x, 1920 - y, down);
 
-		// Job 13: 3-2-1-GO with its sounds, GameplayDuration seconds on the timer, the results.
+		// 3-2-1-GO with its sounds, GameplayDuration seconds on the timer, the results.
 		[Fact]
 		public void RoundCountsDownThenRunsItsDurationThenShowsTheResults()
 		{
@@ -76,7 +76,7 @@ namespace Tests
 			Assert.True(settings.IsFinished && Drew("ResultsBladeTexture"));
 		}
 
-		// Job 14: the tap's place picks the swing (not on a button); each hit shows its label, adds it.
+		// The tap's place picks the swing (not on a button); each hit shows its label, adds it.
 		[Fact]
 		public void ATapSwingsAlongItsPathAndItsHitsScore()
 		{
@@ -110,7 +110,7 @@ namespace Tests
 			Assert.False(weapon.GetComponent<MeshRenderer>().enabled);
 		}
 
-		// Job 15: the texture stage follows critical damage, halved in room 3; screams while it changes.
+		// The texture stage follows critical damage, halved in room 3; screams while it changes.
 		[Fact]
 		public void TheVictimsTextureFollowsCriticalDamageAndScreamsWhileItChanges()
 		{
@@ -140,7 +140,7 @@ namespace Tests
 			}
 		}
 
-		// Job 16: the torch aims at the pointer, flames while pressed, burns, lights the body in turn.
+		// The torch aims at the pointer, flames while pressed, burns, lights the body in turn.
 		[Fact]
 		public void TheBlowTorchAimsFlamesWhilePressedAndBurnsTheBodyInTurn()
 		{
@@ -171,7 +171,7 @@ namespace Tests
 			Assert.False(torch.FireThrowerParticleSystem.enableEmission);
 		}
 
-		// Job 17, torch included: the bar, slow motion, rapid hits; the fatality swaps in weapon 0,
+		// Torch included: the bar, slow motion, rapid hits; the fatality swaps in weapon 0,
 		// swings it on the swipes, kicks fast, and after 10 s the torch is back and burns.
 		[Fact]
 		public void BonusesFillFromTheScoreAndTheFatalitySwapsTheTorchForWeaponZeroAndBack()
@@ -213,7 +213,7 @@ namespace Tests
 			Assert.True(settings.CurrentScore > score && settings.FireDamage > fire);
 		}
 
-		// Job 18: pause freezes the play and the recording; music and sound switches; restart, home.
+		// Pause freezes the play and the recording; music and sound switches; restart, home.
 		[Fact]
 		public void PauseFreezesThePlaySwitchesSoundsAndRestartsOrGoesHome()
 		{
@@ -245,7 +245,7 @@ namespace Tests
 			Assert.Equal(2, Play.Count("[scene] MainMenuScene loaded"));
 		}
 
-		// Job 18 with the torch: a restart during the fatality ends it; the next round burns, with no swipe hint.
+		// With the torch, a restart during the fatality ends it; the next round burns, with no swipe hint.
 		[Fact]
 		public void RestartDuringTheTorchFatalityEndsIt()
 		{
@@ -256,7 +256,7 @@ namespace Tests
 			Assert.True(settings.FireDamage > 0 && Play.Find<BlowTorchController>().gameObject.activeSelf);
 		}
 
-		// Job 19: final fatality, coins, submitted score, blade, score count-up, then each button.
+		// Final fatality, coins, submitted score, blade, score count-up, then each button.
 		[Fact]
 		public void ResultsRunTheFinalFatalityCountTheScoreAwardCoinsAndOfferTheButtons()
 		{
@@ -286,7 +286,7 @@ namespace Tests
 			Assert.Equal((2, 2), (Play.Count("[scene] RoomScene loaded"), Play.Count("[scene] MainMenuScene loaded")));
 		}
 
-		// Job 20: the video calls reach the video service on Android and the iPhone, elsewhere only log.
+		// The video calls reach the video service on Android and the iPhone, elsewhere only log.
 		[Theory]
 		[InlineData(RuntimePlatform.Android, 1)]
 		[InlineData(RuntimePlatform.IPhonePlayer, 1)]
@@ -301,7 +301,7 @@ namespace Tests
 				Assert.Equal(reached, Play.Count("Kamcord: " + call));
 		}
 
-		// Job 21: the path waits while the ragdoll falls and gets up; the getup sound plays once.
+		// The path waits while the ragdoll falls and gets up; the getup sound plays once.
 		[Fact]
 		public void TheRunningPathWaitsForTheRagdollAndTheGetupSoundPlaysOnce()
 		{
@@ -331,7 +331,7 @@ namespace Tests
 			}
 		}
 
-		// Job 28: InputController's positions and touch count; GesturesController tracks a drag while its input is on.
+		// InputController's positions and touch count; GesturesController tracks a drag while its input is on.
 		[Theory]
 		[InlineData(RuntimePlatform.LinuxPlayer)]
 		[InlineData(RuntimePlatform.Android)]
@@ -369,7 +369,7 @@ namespace Tests
 			return (int)typeof(GesturesController).GetField("_dragFingerIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gestures);
 		}
 
-		// Job 30: the room loader and lightmap loaders in the menu; in the room only the chosen victim
+		// The room loader and lightmap loaders in the menu; in the room only the chosen victim
 		// and weapon show, the bundle's lightmaps apply, the final fatality hides the heads.
 		[Fact]
 		public void LoadersShowOnlyTheChosenVictimAndWeaponAndLoadTheRoomsParts()
@@ -414,7 +414,7 @@ namespace Tests
 
 		private static (LightmapsMode, string, string) Lightmap() => (LightmapSettings.lightmapsMode, LightmapSettings.lightmaps.Single().lightmapFar.name, LightmapSettings.lightmaps.Single().lightmapNear.name);
 
-		// Job 31: the kicked list, the parts forwarding their hits, DestroyTimer.
+		// The kicked list, the parts forwarding their hits, DestroyTimer.
 		[Fact]
 		public void TheWeaponListsWhatItKickedThePartsForwardTheirHitsAndATimerDestroys()
 		{
@@ -436,7 +436,7 @@ namespace Tests
 			Assert.Null(GameObject.Find("Spilled"));
 		}
 
-		// Rule of job 14: a hit scores speed / 5 x part multipliers x room, weapon and bonus coefficients
+		// A hit scores speed / 5 x part multipliers x room, weapon and bonus coefficients
 		// (fatality twice), kept from 5; critical above 7.5 by speed and parts (x 10 in a fatality)
 		// alone, it counts, sounds and bleeds once; the torch's from its level on; slow ones are none.
 		[Fact]
@@ -493,7 +493,7 @@ namespace Tests
 			part.OnCollisionEnter(new Collision { collider = collider, gameObject = other, relativeVelocity = new Vector3(0, -speed, 0), contacts = new[] { contact } });
 		}
 
-		// Rule of job 17: the bar is score / 5 less what was spent; slow motion opens at 30 and costs
+		// The bar is score / 5 less what was spent; slow motion opens at 30 and costs
 		// 30, rapid hits 63 and 93, the fatality 100 and 193; a booster bought in the menu is free
 		// once; slow motion (half the time scale) and rapid hits last 10 real seconds outside the
 		// pause, with faster swings meanwhile.
@@ -533,7 +533,7 @@ namespace Tests
 		// The timer shown above the bonus button at x.
 		private static float Timer(float x) => float.Parse(Host.Drawn.Single(drawn => drawn.Kind == "label" && drawn.Rect.y > 1600 && Math.Abs(drawn.Rect.x + drawn.Rect.width / 2 - x) < 5).What, CultureInfo.InvariantCulture);
 
-		// Rule of job 19: the coins awarded are the whole multiples of StartCoinsValue in the score.
+		// The coins awarded are the whole multiples of StartCoinsValue in the score.
 		[Fact]
 		public void CoinsAreTheWholeMultiplesOfStartCoinsValueInTheScore()
 		{

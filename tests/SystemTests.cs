@@ -19,7 +19,7 @@ namespace Tests
 	{
 		private static readonly string StubContent = Player.Game.DefaultContent().Substring("file://".Length);
 
-		// Job 1: the loading scene fills persistentDataPath from the content server, then the menu loads.
+		// The loading scene fills persistentDataPath from the content server, then the menu loads.
 		[Fact]
 		public void ContentSyncFillsTheAssetsFolderThenLoadsTheMenu()
 		{
@@ -99,7 +99,7 @@ namespace Tests
 			Assert.Equal(100, download.LoadingProgress);
 		}
 
-		// Job 2: the bar shows the download's progress; the loading screen sums 10 + 10 + the download.
+		// The bar shows the download's progress; the loading screen sums 10 + 10 + the download.
 		[Fact]
 		public void LoadingProgressShowsOnTheBarAndSumsStartConnectionAndDownload()
 		{
@@ -125,7 +125,7 @@ namespace Tests
 			}
 		}
 
-		// Job 22: one settings object, one Flurry holder; the system button outlives the menu.
+		// One settings object, one Flurry holder; the system button outlives the menu.
 		[Fact]
 		public void OneSettingsObjectAndOneFlurryHolderAcrossSceneLoads()
 		{
@@ -146,7 +146,7 @@ namespace Tests
 			Assert.True(button, "AndroidSystemButton destroyed by the scene load");
 		}
 
-		// Job 23: coins and experience files are created at start, written on pause and quit, read next start.
+		// Coins and experience files are created at start, written on pause and quit, read next start.
 		[Fact]
 		public void CoinsAndExperienceAreSavedOnPauseAndQuitAndReadByTheNextStart()
 		{
@@ -169,7 +169,7 @@ namespace Tests
 			Assert.Equal(40, Play.Settings.PlayerExperienceLastRecord);
 		}
 
-		// Job 24: the Android menu inits billing once; an unpaid purchase is logged and unlocks nothing.
+		// The Android menu inits billing once; an unpaid purchase is logged and unlocks nothing.
 		[Fact]
 		public void BillingInitsOnceInTheAndroidMenuAndAnUnpaidPurchaseIsLogged()
 		{
@@ -216,7 +216,7 @@ namespace Tests
 			}
 		}
 
-		// Job 25: Google Play connects in the menu, inits billing, submits the score, shows the leaderboard.
+		// Google Play connects in the menu, inits billing, submits the score, shows the leaderboard.
 		[Fact]
 		public void GooglePlayConnectsInitsBillingSubmitsAndShowsTheLeaderboard()
 		{
@@ -262,7 +262,7 @@ namespace Tests
 			Assert.True(GameObject.Find("AndroidDialog"), "no dialog for the pending gifts");
 		}
 
-		// Job 26: one Flurry session, ended on pause and quit, restarted on resume; menu events logged.
+		// One Flurry session, ended on pause and quit, restarted on resume; menu events logged.
 		[Fact]
 		public void FlurrySessionFollowsPauseResumeAndQuitAndMenuEventsAreLogged()
 		{
@@ -287,7 +287,7 @@ namespace Tests
 			Assert.Contains("Flurry: onError(e1, boom, Room)", Play.Lines());
 		}
 
-		// Job 28: on the iPhone a tap in the menu reaches the start button through CustomInput.
+		// On the iPhone a tap in the menu reaches the start button through CustomInput.
 		[Fact]
 		public void ATapOnTheIPhoneMenuStartsTheGame()
 		{
